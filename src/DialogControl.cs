@@ -1,0 +1,65 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Slides a text dialog in and out through the animator's "fly" bool. The listener runs once, when
+/// the fly-out animation reports completion.
+/// </summary>
+public class DialogControl : MonoBehaviour {
+
+    public Animator flyInAnimator;
+    public Text flyInText;
+    public SoundManager soundManager;
+
+    private OnFlyOutCompleteListener flyOutListener;
+
+    // Use this for initialization
+    void Start()
+    {
+        
+    }
+
+    public void flyInDialog(string text, OnFlyOutCompleteListener listener)
+    {
+        flyOutListener = listener;
+        if (flyInText != null)
+        {
+            flyInText.text = text;
+        }
+
+        if (flyInAnimator != null)
+        {
+            flyInAnimator.SetBool("fly", true);
+        }
+
+        soundManager.playSlideSound();
+    }
+    public void flyInDialog(string text, OnFlyOutCompleteListener listener, float timeOut) {
+        flyInDialog(text, listener);
+        // Invoke looks the method up by name, so renaming flyOutDialog silently stops the timed
+        // fly-out.
+        Invoke("flyOutDialog", timeOut);
+    }
+    public void flyOutDialog()
+    {
+        if (flyInAnimator != null)
+        {
+            flyInAnimator.SetBool("fly", false);
+        }
+
+        soundManager.playSlideSound();
+    }
+
+    public void onFlyOutComplete()
+    {
+        if (flyOutListener != null)
+        {
+            flyOutListener();
+            // Cleared after the call so a repeated completion event does not run the listener
+            // twice.
+            flyOutListener = null;
+        }
+    }
+
+    public delegate void OnFlyOutCompleteListener();
+}

@@ -1,0 +1,18 @@
+public class LetterUpdateOperation : BoardOperation {
+  TileAction tileAction;
+
+  public LetterUpdateOperation(BoardCore core) : base(core) {
+  }
+
+  public override TileAction onExecute(GameEvent optEvent) {
+    // Expects a LetterUpdateEvent. Any other event type becomes null here and throws on the next
+    // line.
+    LetterUpdateEvent evt = optEvent as LetterUpdateEvent;
+    TileControl tileUpdate = evt.getUpdateTile();
+    tileUpdate.updateLetter(evt.getNewLetter());
+    core.highlightWordMatches(tileUpdate);
+    tileUpdate = null;
+
+    return null;
+  }
+}

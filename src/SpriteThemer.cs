@@ -1,0 +1,52 @@
+using System;
+using UnityEngine;
+
+public class SpriteThemer : MonoBehaviour {
+    public SpriteCategory category;
+    private ThemeProvider theme;
+    private SpriteRenderer spriteRenderer;
+
+    [Range(0, 2)]
+    public float lightness = 1f;
+
+	// Use this for initialization
+	void Start () {
+        spriteRenderer = GetComponent<SpriteRenderer>();
+        theme = DataManager.instance.theme;
+        spriteRenderer.color = getColor();
+	}
+	
+	// Update is called once per frame
+	void Update () {}
+
+    public enum SpriteCategory
+    {
+        BACKGROUND,
+        FOREGROUND
+    };
+
+    private Color getColor()
+    {
+        Color c = spriteRenderer.color;
+
+        switch (category)
+        {
+            case SpriteCategory.BACKGROUND:
+                // -1 is passed to both theme getters as is.
+                c = theme.getBackgroundColor(-1);
+                break;
+            case SpriteCategory.FOREGROUND:
+                c = theme.getPopupColor(-1);
+                break;
+        }
+
+        // Scales RGB by lightness (0–2), capped at 1, and leaves alpha untouched. For example, r
+        // 0.6 with lightness 1.5 gives 0.9; r 0.8 gives 1.
+        Color n = c;
+        n.r = Math.Min(1, c.r*lightness);
+        n.g = Math.Min(1, c.g*lightness);
+        n.b = Math.Min(1, c.b*lightness);
+
+        return n;
+    }
+}
