@@ -212,7 +212,7 @@ public class BasicBoardSession : BoardSession {
 			
 
 			bool updateBoard = false;
-			if(tileActionEvt.getResult() == TileActionEvent.Result.FORM_WORD){
+			if(tileActionEvt.getResult() == TileActionEvent.Result.PROGRESS){
 				currentBoardOperation = currentTileAction.getBoardOperation();
 				updateBoard = updateMoves();
 			}else if(tileActionEvt.getResult() == TileActionEvent.Result.UPDATE_ONLY){

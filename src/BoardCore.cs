@@ -356,7 +356,7 @@ public class BoardCore : MonoBehaviour {
         TileControl tile = null;
         if (slot != null) {
             TileControl attachedTile = tileGrid[slot.row, slot.col];
-            if (attachedTile != null && attachedTile.state == TileControl.State.ATTACHED) {
+            if (attachedTile != null && attachedTile.state == TileControl.State.IDLE) {
                 tile = attachedTile;
             }
         }

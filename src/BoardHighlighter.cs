@@ -37,8 +37,8 @@ public class BoardHighlighter : MonoBehaviour {
 
     void onSessionEvent(GameEvent evt) {
         SessionEvent sessionEvent = evt as SessionEvent;
-        // Any session state other than STARTED clears the highlight.
-        if (sessionEvent.getState() != SessionEvent.State.STARTED) {
+        // Any session state other than PLAYING clears the highlight.
+        if (sessionEvent.getState() != BoardSession.GameState.PLAYING) {
             highlightSlot(null);
         }
     }

@@ -43,7 +43,7 @@ public class BoardMarquee : MonoBehaviour {
     }
 
     void triggerPostGame() {
-        core.getDispatcher().notifyConditional<PostGameEvent>();
+        core.getDispatcher().notifyConditional<PostGameEvent>(0);
     }
 
 }

@@ -44,7 +44,7 @@ public class CreateFormedWordsPanels : MonoBehaviour {
 	public void startAnimatePanel() {
 		// This only opens during NORMAL play, so a paused session is not paused again or its
 		// panels rebuilt.
-		if (core.getSession().getSessionState() == BoardCore.SessionState.NORMAL) {
+		if (core.getSession().getSessionState() == BoardSession.GameState.PLAYING) {
 			resetFormedWords();
 			initializeFormedPanels();
 			startTime = Time.time;

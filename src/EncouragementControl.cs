@@ -31,7 +31,7 @@ public class EncouragementControl : MonoBehaviour {
     }
 
     void onWordsFormedEvent(GameEvent evt) {
-        if (core.getSession().getSessionState() == BoardCore.SessionState.NORMAL) {
+        if (core.getSession().getSessionState() == BoardSession.GameState.PLAYING) {
             WordsFormedEvent wordsFormedEvent = evt as WordsFormedEvent;
             WordMatcher matcher = core.getMatcher();
             int maxClusterSize = wordsFormedEvent.getMaxClusterSize();

@@ -28,9 +28,9 @@ public class MultiplierBlockOperation : BoardOperation {
   public MultiplierBlockOperation(BoardCore core) : base(core) {
     policy = DataManager.instance.policy;
     config = DataManager.instance.config;
-    // Registered FIRST so that elapsed is current before other handlers react to the same progress
+    // Registered in slot 0 so that elapsed is current before other handlers react to the same progress
     // update.
-    core.getDispatcher().register<ProgressUpdateEvent>(Dispatcher.PostOrder.FIRST, onProgressUpdateEvent);
+    core.getDispatcher().register<ProgressUpdateEvent>(0, onProgressUpdateEvent);
     prepare();
   }
 

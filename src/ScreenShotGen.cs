@@ -47,7 +47,7 @@ public class ScreenShotGen : MonoBehaviour {
     
     void onWordsFormedEvent(GameEvent evt)
     {
-        if (core.getSession().getSessionState() == BoardSession.GameState.GAME_ON)
+        if (core.getSession().getSessionState() == BoardSession.GameState.PLAYING)
         {
             WordsFormedEvent evt1;
             evt1 = evt as WordsFormedEvent;
@@ -169,7 +169,7 @@ public class ScreenShotGen : MonoBehaviour {
     {
         // ReadPixels must run after the frame has rendered.
         yield return new WaitForEndOfFrame();
-        if (core.getSession().getSessionState() == BoardSession.GameState.GAME_ON)
+        if (core.getSession().getSessionState() == BoardSession.GameState.PLAYING)
         {
             Texture2D texture = new Texture2D((int)captureRange.width, (int)captureRange.height, TextureFormat.RGB24, false);
             texture.ReadPixels(captureRange, 0, 0);

@@ -26,6 +26,7 @@ public class TileControl : MonoBehaviour {
 	public ParticleSystem sparkleParticlePrefab;
 
 	public enum State {IDLE,SPAWN,PICKED,MOVING,DROPPED,REMOVING,PREVIEW,HIDDEN};
+	public enum Direction {UP,DOWN,LEFT,RIGHT};
 	
 	// instance variables
 	private float flyFrac=1;

@@ -30,7 +30,7 @@ public class TutorialControl : MonoBehaviour {
 	}
 	private TutorialStep curStep;
 	public enum TutorialMode {
-		NONE,
+		OFF,
 		SINGLE_WORD,
 		CONNECTED_WORDS,
 		UNCOVER_WORD
@@ -50,7 +50,7 @@ public class TutorialControl : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		boardControl = GetComponent<BoardControl>();
-		if (tutorialMode != TutorialMode.NONE) {
+		if (tutorialMode != TutorialMode.OFF) {
 			Analytics.logScreen("Tutorial Screen");
 		}
 		curStep = TutorialStep.EMPTY;

@@ -48,7 +48,7 @@ public class UIControl : MonoBehaviour, BoardInput.KeyListener, BoardInput.AuxIn
 		if (previewBubble != null) {
 			previewBubble.kill ();
 		}
-		if (core.getSession().getSessionState() == BoardSession.GameState.GAME_ON) {
+		if (core.getSession().getSessionState() == BoardSession.GameState.PLAYING) {
 			previewBubble = bubbleManager.attachBubble (previewBubbleText, preview, BubbleManager.BubbleType.SMALL_ARROW_TR);
 			previewBubble.hideIn (3);
 		}
