@@ -11,7 +11,7 @@ using UnityEngine.UI;
 /// </summary>
 public static class Host {
     public const float FRAME = 1 / 30f;
-    public static readonly string[] SCENES = { "scene_splash", "scene_title", "scene_main", "scene_tutorial", "scene_legacy" };
+    public static readonly string[] SCENES = { "scene_splash", "scene_title", "scene_main", "scene_tutorial" };
 
     // What a scene builder hands the host: the board and the objects a finger can reach.
     public static BoardCore board;
@@ -23,7 +23,6 @@ public static class Host {
     public static void start(string scene) {
         Engine.reset();
         foreach (string name in SCENES) Engine.registerScene(name, () => { clear(); Scenes.build(name, name); });
-        Engine.registerScene("scene_legacy_lessons", () => { clear(); Scenes.build("scene_legacy", "scene_legacy_lessons"); });
         Engine.loadScene(scene);
     }
 
@@ -37,6 +36,7 @@ public static class Host {
 
     public static void run(float seconds) {
         for (int i = 0; i < Math.Round(seconds / FRAME) && !Engine.quitRequested; i++) Engine.step(FRAME);
+        if (Engine.levelLoadTime == Time.time) Engine.step(FRAME);
     }
 
     /// <summary>Applies one typed line; returns a line to print when it could not be applied.</summary>
