@@ -45,6 +45,9 @@ namespace Parse {
 
         ParseConfig(Dictionary<string, object> values) { this.values = values; }
 
+        // A new run (a new data folder) reads its config afresh.
+        internal static void reset() { current = null; }
+
         // The last config fetched; before any fetch, read from the same file, or empty if it can't be.
         public static ParseConfig CurrentConfig {
             get {

@@ -42,7 +42,7 @@ namespace UnityEngine {
             delayedDestroys.Clear(); pendingDestroys.Clear();
             loading = false; pendingLevel = null; quitRequested = false;
             loadedLevel = -1; loadedLevelName = null; levelLoadTime = 0;
-            Time.reset(); Input.reset(); PlayerPrefs.reload(); Random.reseed(); Debug.reset(); Social.reset();
+            Time.reset(); Input.reset(); PlayerPrefs.reload(); Random.reseed(); Debug.reset(); Social.reset(); Parse.ParseConfig.reset();
         }
 
         public static void loadScene(string name) {
