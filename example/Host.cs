@@ -11,22 +11,21 @@ using UnityEngine.UI;
 /// </summary>
 public static class Host {
     public const float FRAME = 1 / 30f;
-    public static readonly string[] SCENES = { "scene_splash", "scene_title", "scene_main", "scene_tutorial" };
+    public static readonly string[] SCENES = { "scene_splash", "scene_title", "scene_main", "scene_tutorial", "scene_legacy" };
 
-    // What a scene builder hands the host: the board and the objects a finger can reach.
-    public static BoardCore board;
+    // What a scene builder hands the host: the object that holds the preview tile.
     public static GameObject previewSlot;
-    public static Func<string[]> legacyBoard;
     static Dictionary<GameObject, Func<bool>> shownWhen = new Dictionary<GameObject, Func<bool>>();
     static HashSet<GameObject> pagers = new HashSet<GameObject>();
 
     public static void start(string scene) {
         Engine.reset();
         foreach (string name in SCENES) Engine.registerScene(name, () => { clear(); Scenes.build(name, name); });
+        Engine.registerScene("scene_legacy_lessons", () => { clear(); Scenes.build("scene_legacy", "scene_legacy_lessons"); });
         Engine.loadScene(scene);
     }
 
-    static void clear() { board = null; previewSlot = null; legacyBoard = null; shownWhen.Clear(); pagers.Clear(); }
+    static void clear() { previewSlot = null; shownWhen.Clear(); pagers.Clear(); }
 
     /// <summary>An object that is on screen only while the condition holds (an animator's slide).</summary>
     public static void showWhen(GameObject go, Func<bool> condition) { shownWhen[go] = condition; }
@@ -91,11 +90,13 @@ public static class Host {
         Input.hostPointer(to, false); Engine.step(FRAME);
     }
 
+    static List<SlotControl> slots() {
+        return Engine.allObjects.Select(go => go.GetComponent<SlotControl>()).Where(s => s != null && visible(s.gameObject)).ToList();
+    }
+
     static Vector3? slotPosition(string r, string c) {
-        if (board == null || !int.TryParse(r, out int row) || !int.TryParse(c, out int col)) return null;
-        BoardConfig config = DataManager.instance.config;
-        if (row < 0 || col < 0 || row >= config.rows || col >= config.cols) return null;
-        SlotControl slot = board.getSlot(row, col);
+        if (!int.TryParse(r, out int row) || !int.TryParse(c, out int col)) return null;
+        SlotControl slot = slots().FirstOrDefault(s => s.row == row && s.col == col);
         return slot != null ? slot.transform.position : (Vector3?)null;
     }
 
@@ -135,8 +136,7 @@ public static class Host {
     public static string screen() {
         StringBuilder s = new StringBuilder();
         s.AppendLine("== " + Application.loadedLevelName + " ==");
-        if (board != null && DataManager.instance != null) boardLines(s);
-        if (legacyBoard != null) foreach (string line in legacyBoard()) s.AppendLine(line);
+        boardLines(s);
         foreach (GameObject go in Engine.allObjects) {
             if (!visible(go) || under<TileControl>(go)) continue;
             Text t = go.GetComponent<Text>();
@@ -153,15 +153,19 @@ public static class Host {
     // One cell a slot: the letter (. when empty), * when it is part of a word, and the booster
     // icon shown on the slot (2 or 3 times the letter, W for the word).
     static void boardLines(StringBuilder s) {
-        BoardConfig config = DataManager.instance.config;
+        var grid = slots().ToDictionary(slot => slot.row * 100 + slot.col);
+        if (grid.Count == 0) return;
+        int rows = grid.Values.Max(x => x.row) + 1, cols = grid.Values.Max(x => x.col) + 1;
         var tiles = new Dictionary<SlotControl, TileControl>();
-        foreach (TileControl tile in board.getBoardTiles()) if (tile != null && tile.slot != null) tiles[tile.slot] = tile;
-        s.AppendLine("    " + string.Concat(Enumerable.Range(0, config.cols).Select(c => c + "   ")));
-        for (int r = 0; r < config.rows; r++) {
+        foreach (GameObject go in Engine.allObjects) {
+            TileControl tile = go.GetComponent<TileControl>();
+            if (tile != null && tile.slot != null && visible(go)) tiles[tile.slot] = tile;
+        }
+        s.AppendLine("    " + string.Concat(Enumerable.Range(0, cols).Select(c => c + "   ")));
+        for (int r = 0; r < rows; r++) {
             s.Append(r + "  ");
-            for (int c = 0; c < config.cols; c++) {
-                SlotControl slot = board.getSlot(r, c);
-                if (slot == null) { s.Append("    "); continue; }
+            for (int c = 0; c < cols; c++) {
+                if (!grid.TryGetValue(r * 100 + c, out SlotControl slot)) { s.Append("    "); continue; }
                 string cell = tiles.TryGetValue(slot, out TileControl tile) ? letterOf(tile) + (tile.isMatched ? "*" : " ") : ". ";
                 string icon = slot.letter2x != null && slot.letter2x.gameObject.activeSelf ? "2"
                     : slot.letter3x != null && slot.letter3x.gameObject.activeSelf ? "3"

@@ -18,6 +18,7 @@ public static class Scenes {
             case "scene_title": title(sound); break;
             case "scene_main": main(sound, false); break;
             case "scene_tutorial": main(sound, true); break;
+            case "scene_legacy": Legacy.build(sound, variant == "scene_legacy_lessons"); break;
         }
     }
 
@@ -102,7 +103,6 @@ public static class Scenes {
         GameObject canvas = ui("Canvas", null);
         GameObject boardObj = obj("Board");
         BoardCore core = add<BoardCore>(boardObj);
-        Host.board = core;
         BasicBoardSession session = tutorial ? add<AssistedBoardSession>(boardObj, tutorialSteps) : add<BasicBoardSession>(boardObj);
         add<BoardInput>(boardObj);
         add<LetterSource>(boardObj);
