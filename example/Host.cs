@@ -17,6 +17,7 @@ public static class Host {
     public static GameObject previewSlot;
     static Dictionary<GameObject, Func<bool>> shownWhen = new Dictionary<GameObject, Func<bool>>();
     static HashSet<GameObject> pagers = new HashSet<GameObject>();
+    static List<GameObject> modals = new List<GameObject>();
 
     public static void start(string scene) {
         Engine.reset();
@@ -25,10 +26,13 @@ public static class Host {
         Engine.loadScene(scene);
     }
 
-    static void clear() { previewSlot = null; shownWhen.Clear(); pagers.Clear(); }
+    static void clear() { previewSlot = null; shownWhen.Clear(); pagers.Clear(); modals.Clear(); }
 
     /// <summary>An object that is on screen only while the condition holds (an animator's slide).</summary>
     public static void showWhen(GameObject go, Func<bool> condition) { shownWhen[go] = condition; }
+
+    /// <summary>Panels that cover the screen, lowest first: while one shows, only its buttons can be pressed.</summary>
+    public static void modal(params GameObject[] panels) { modals.AddRange(panels); }
 
     /// <summary>A strip of pages side by side, moved by its anchors: only the page in view shows.</summary>
     public static void pager(GameObject contents) { pagers.Add(contents); }
@@ -124,9 +128,11 @@ public static class Host {
     /// <summary>The buttons and toggles on screen now; a name used twice gets #1, #2.</summary>
     public static List<KeyValuePair<string, Selectable>> pressable() {
         var list = new List<KeyValuePair<string, Selectable>>();
+        GameObject top = modals.LastOrDefault(visible);
         foreach (GameObject go in Engine.allObjects) {
             Selectable s = go.GetComponent<Selectable>();
-            if (s != null && s.enabled && s.interactable && visible(go)) list.Add(new KeyValuePair<string, Selectable>(shown(go), s));
+            if (s != null && s.enabled && s.interactable && visible(go) && (top == null || go.transform.IsChildOf(top.transform)))
+                list.Add(new KeyValuePair<string, Selectable>(shown(go), s));
         }
         return list.GroupBy(p => p.Key).SelectMany(g => g.Count() == 1 ? g
             : g.Select((p, i) => new KeyValuePair<string, Selectable>(p.Key + "#" + (i + 1), p.Value))).ToList();
@@ -138,15 +144,15 @@ public static class Host {
         s.AppendLine("== " + Application.loadedLevelName + " ==");
         boardLines(s);
         foreach (GameObject go in Engine.allObjects) {
-            if (!visible(go) || under<TileControl>(go)) continue;
+            if (!visible(go)) continue;
             Text t = go.GetComponent<Text>();
-            TextMesh m = go.GetComponent<TextMesh>();
+            TextMesh m = under<TileControl>(go) ? null : go.GetComponent<TextMesh>();
             Renderer r = go.GetComponent<Renderer>();
             string shown = t != null && t.enabled && t.color.a > 0 ? t.text
                 : m != null && (r == null || r.enabled) && m.color.a > 0 ? m.text : null;
             if (!string.IsNullOrEmpty(shown)) s.AppendLine("  " + Host.shown(go) + ": " + shown.Replace("\n", " / "));
         }
-        s.AppendLine("buttons: " + string.Join(", ", pressable().Select(p => p.Key)));
+        s.AppendLine("buttons: " + string.Join(", ", pressable().Select(p => p.Key + (p.Value is Toggle t ? (t.isOn ? "(on)" : "(off)") : ""))));
         return s.ToString();
     }
 

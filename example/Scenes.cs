@@ -66,7 +66,7 @@ public static class Scenes {
         Application.LoadLevel("scene_main");
     }
 
-    static GameObject settings(GameObject canvas, SoundManager sound, BoardCore core) {
+    internal static GameObject settings(GameObject canvas, SoundManager sound, BoardCore core) {
         GameObject panel = ui("settingsPanel", canvas);
         Animator slide = animator(panel);
         Host.showWhen(panel, () => slide.GetBool("Open"));
@@ -93,6 +93,13 @@ public static class Scenes {
         b.onClick.AddListener(onClick);
         b.targetGraphic = go.GetComponent<Image>() ?? add<Image>(go);
         return b;
+    }
+
+    // Anchored to fill its parent, as a page of a strip is.
+    static GameObject stretch(GameObject go) {
+        RectTransform r = (RectTransform)go.transform;
+        r.anchorMin = Vector2.zero; r.anchorMax = Vector2.one;
+        return go;
     }
 
     static Text label(Button b, string content) { return add<Text>(b.gameObject, t => t.text = content); }
@@ -240,6 +247,8 @@ public static class Scenes {
         add<BoardAnalytics>(boardObj);
         add<BoardMarquee>(boardObj, m => { m.lines = new[] { "GAME", "OVER" }; m.tilePrefab = tile("marqueeTile", tileClips, sound, sparkle); });
         add<PowerupControl>(boardObj, p => { p.notification = notification; p.contextButtonManager = context; p.letterChooser = letters; });
+        Host.modal(new[] { "gameOver", "myWords", "meaningsPanel", "mintedPanel", "helpPanel", "sharePanel", "letterChooser",
+            "offerPopup", "rewardPopup", "popup2", "popup1" }.Select(n => Engine.allObjects.First(go => go.name == n)).ToArray());
     }
 
     static void tutorialSteps(AssistedBoardSession s) {
@@ -265,7 +274,7 @@ public static class Scenes {
             headerText = header, response = response, responseText = responseText, showObject = showObject, mintText = mintText };
     }
 
-    static GameObject tile(string name, RuntimeAnimatorController clips, SoundManager sound, ParticleSystem sparkle) {
+    internal static GameObject tile(string name, RuntimeAnimatorController clips, SoundManager sound, ParticleSystem sparkle) {
         GameObject t = sprite(name, prefabs).gameObject;
         TextMesh letter = add<TextMesh>(obj("letter", t));
         add<MeshRenderer>(letter.gameObject);
@@ -282,7 +291,7 @@ public static class Scenes {
         return t;
     }
 
-    static Popup popup(string name, GameObject canvas, bool twoButtons) {
+    internal static Popup popup(string name, GameObject canvas, bool twoButtons) {
         GameObject go = ui(name, canvas, false);
         Popup p = add<Popup>(go, x => { x.bodyTransform = (RectTransform)go.transform; x.showCurve = curve(0.2f); });
         if (!twoButtons) p.titleText = text("title", go);
@@ -296,7 +305,7 @@ public static class Scenes {
         return p;
     }
 
-    static GameObject bubble() {
+    internal static GameObject bubble() {
         GameObject b = ui("bubble", prefabs);
         add<Bubble>(b, x => { x.bodyText = text("bubbleText", b); x.bubbleAnimator = animator(b); });
         add<Shaker>(b, s => { s.shakeCurve = curve(0.1f, -0.1f, 0.1f, WrapMode.PingPong); s.shakeAmplitude = 0.2f; });
@@ -308,12 +317,10 @@ public static class Scenes {
         GameObject contents = ui("meaningPages", panel.gameObject);
         Host.pager(contents);
         PanelMover mover = add<PanelMover>(contents, m => m.scrollingSpeed = 5);
-        RectTransform rect = (RectTransform)contents.transform;
-        rect.anchorMin = Vector2.zero; rect.anchorMax = Vector2.one;
-        GameObject page = ui("meaningPage", contents, false);
+        RectTransform rect = (RectTransform)stretch(contents).transform;
+        GameObject page = stretch(ui("meaningPage", contents, false));
         add<FormedWordTemplate>(page, f => {
             f.wordText = text("meaningWord", page); f.wordTypeText = text("wordType", page); f.wordMeaningText = text("meaning", page); });
-        ((RectTransform)page.transform).anchorMax = Vector2.one;
         CreateFormedWordsPanels control = add<CreateFormedWordsPanels>(ui("meanings", canvas), c => {
             c.formedWordContents = contents; c.formedWordContent = page; c.formedWordContentsRect = rect; c.ObjectGap = 1;
             c.formedWordObjects = new List<GameObject>(); c.transition = panel; c.core = core;
@@ -359,14 +366,14 @@ public static class Scenes {
 
     static void help(GameObject canvas, BoardCore core) {
         SlideTransition panel = slide("helpPanel", canvas);
-        GameObject contents = ui("helpPages", panel.gameObject);
+        GameObject contents = stretch(ui("helpPages", panel.gameObject));
         Host.pager(contents);
         PanelMover mover = add<PanelMover>(contents, m => m.scrollingSpeed = 5);
         string[] pages = { "Drag a tile to an empty slot to make words along rows and columns.",
             "Tap MINT to score the words on the board. Crossing words multiply each other.",
             "Fill a whole row or column with one word for a full-length bonus." };
         GameObject[] panes = pages.Select((p, i) => text("helpPage" + (i + 1), contents, p).gameObject).ToArray();
-        foreach (GameObject pane in panes) ((RectTransform)pane.transform).anchorMax = Vector2.one;
+        foreach (GameObject pane in panes) stretch(pane);
         GameObject dots = ui("dots", panel.gameObject);
         GameObject controller = ui("help", canvas);
         CreateTutorials tutorials = add<CreateTutorials>(controller, c => {

@@ -24,7 +24,7 @@ public class CloudDataProvider : MonoBehaviour{
 		scores["score"] = tracker.totalScore;
 		scores["wordcount"] = tracker.totalWords;
 		scores["bonus"] = tracker.bonusPoints;
-		scores["basescore"] = WordManager.instance.getWordProvider().getPoints(""+source.getServedLetters());
+		scores["basescore"] = WordManager.instance.getWordProvider().getPoints(string.Concat(source.getServedLetters().ConvertAll(l => l.letter)));
 		scores["uniquewords"] = DataManager.instance.localProvider.myWords.Count;
 		scores["mode"] = ""+DataManager.instance.config.playMode;
 		scores["version"] = DataManager.instance.appVersion;

@@ -64,6 +64,11 @@ namespace UnityEngine {
         }
         public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
 
+        public bool IsChildOf(Transform other) {
+            for (Transform t = this; t != null; t = t.parentTransform) if (t == other) return true;
+            return false;
+        }
+
         public Transform Find(string childName) {
             foreach (Transform t in children) if (t.name == childName) return t;
             return null;
