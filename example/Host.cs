@@ -77,8 +77,10 @@ public static class Host {
                 string name = string.Join(" ", w.Skip(1));
                 Selectable target = pressable().FirstOrDefault(p => p.Key.Equals(name, StringComparison.OrdinalIgnoreCase)).Value;
                 if (target == null) return "no button '" + name + "' on screen";
-                if (target is Button b) b.onClick.Invoke();
-                else if (target is Toggle t) t.isOn = t.group != null || !t.isOn;
+                try { // as Unity's event system does, an exception in a click handler is logged and play goes on
+                    if (target is Button b) b.onClick.Invoke();
+                    else if (target is Toggle t) t.isOn = t.group != null || !t.isOn;
+                } catch (Exception e) { Debug.LogException(e); }
                 break;
             }
             default: return "unknown command '" + w[0] + "' (drag, tap, swipe, press, back, pause, resume, wait, quit)";
@@ -87,10 +89,10 @@ public static class Host {
         return null;
     }
 
-    // Press on one point, move over the other, release: through Input, Camera and Physics2D.
+    // Press on one point, move over the other and stay a frame (as a finger does), release: through Input, Camera and Physics2D.
     static void finger(Vector3 from, Vector3 to) {
         Input.hostPointer(from, true); Engine.step(FRAME);
-        Input.hostPointer(to, true); Engine.step(FRAME);
+        Input.hostPointer(to, true); Engine.step(FRAME); Engine.step(FRAME);
         Input.hostPointer(to, false); Engine.step(FRAME);
     }
 

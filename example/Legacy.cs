@@ -89,6 +89,7 @@ public static class Legacy {
 
         PopupManager popups = add<PopupManager>(ui("popups", canvas), p => {
             p.popupPrefab2Btn = Scenes.popup("popup2", canvas, true); p.popupPrefab1Btn = Scenes.popup("popup1", canvas, false); });
+        Host.modal(words, popups.popupPrefab2Btn.gameObject, popups.popupPrefab1Btn.gameObject);
         ScreenFader fader = add<ScreenFader>(ui("fader", canvas), f => f.fadeColor = Color.white);
         add<Image>(fader.gameObject);
 
