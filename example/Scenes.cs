@@ -108,6 +108,7 @@ public static class Scenes {
 
     static void main(SoundManager sound, bool tutorial) {
         GameObject canvas = ui("Canvas", null);
+        GameObject surpriseObj = ui("surprise", canvas);
         GameObject boardObj = obj("Board");
         BoardCore core = add<BoardCore>(boardObj);
         BasicBoardSession session = tutorial ? add<AssistedBoardSession>(boardObj, tutorialSteps) : add<BasicBoardSession>(boardObj);
@@ -203,10 +204,10 @@ public static class Scenes {
             c.simpleButtonPrefab = contextButton(); c.offset = 0.2f; });
         RampUpControl rampUp = rampUpControl(canvas, core, sound);
         rampUp.supressStartInstruction = tutorial;
-        surprise(canvas, core, sound, notification);
+        surprise(surpriseObj, canvas, core, sound, notification);
         rewards(canvas, core, sound, notification, popups);
-        encouragement(canvas, core, sound);
         GameObject screenshotButton = screenshot(canvas, core, boardObj, sound);
+        encouragement(canvas, core, sound);
 
         // Game over panel
         GameObject over = ui("gameOver", canvas, false);
@@ -247,7 +248,7 @@ public static class Scenes {
         add<BoardAnalytics>(boardObj);
         add<BoardMarquee>(boardObj, m => { m.lines = new[] { "GAME", "OVER" }; m.tilePrefab = tile("marqueeTile", tileClips, sound, sparkle); });
         add<PowerupControl>(boardObj, p => { p.notification = notification; p.contextButtonManager = context; p.letterChooser = letters; });
-        Host.modal(new[] { "gameOver", "myWords", "meaningsPanel", "mintedPanel", "helpPanel", "sharePanel", "letterChooser",
+        Host.modal(new[] { "gameOver", "myWords", "mintedPanel", "helpPanel", "sharePanel", "meaningsPanel", "letterChooser",
             "offerPopup", "rewardPopup", "popup2", "popup1" }.Select(n => Engine.allObjects.First(go => go.name == n)).ToArray());
     }
 
@@ -439,8 +440,9 @@ public static class Scenes {
         return r;
     }
 
-    static void surprise(GameObject canvas, BoardCore core, SoundManager sound, NotificationControl notification) {
-        SurpriseWordControl s = add<SurpriseWordControl>(ui("surprise", canvas), x => {
+    // Its object comes before the board's, so at game over it dates the next offer before the panel shows.
+    static void surprise(GameObject go, GameObject canvas, BoardCore core, SoundManager sound, NotificationControl notification) {
+        SurpriseWordControl s = add<SurpriseWordControl>(go, x => {
             x.core = core; x.soundManager = sound; x.notification = notification; x.surpriseBannerTimeOut = 10; });
         s.dialogTransition = slide("surpriseDialog", canvas);
         mapped("surpriseTitle", s.dialogTransition.gameObject, "surprise_title");

@@ -196,10 +196,10 @@ public class Analytics : MonoBehaviour {
 		GoogleAnalytics.Client.SendEventHit ("Rewards", "OfferDismissed", "Popup", 1);
 	}
 
-	public static void logRewardOver(string id, bool skipped )
+	public static void logRewardOver(string id, bool availed )
 	{
 		// Skipped and availed outcomes are separate actions under one category.
-		GoogleAnalytics.Client.SendEventHit ("Rewards", (skipped)?"RewardSkipped":"RewardAvailed", id, 1);
+		GoogleAnalytics.Client.SendEventHit ("Rewards", (availed)?"RewardAvailed":"RewardSkipped", id, 1);
 	}
 
 	public static void logRewardedVideoShown( string id)

@@ -211,7 +211,7 @@ public class FixedWordEngine : WordEngine {
 	}
 
 	private bool isBalanced(string word, List<string> current) {
-		return checkImbalance(word, current) != NORMALVOWEL;
+		return checkImbalance(word, current) == NORMALVOWEL;
 	}
 	/// <summary>
 	/// Vowel share of current plus word. E.g. 3 vowels among 8 board letters plus "cat" gives 4/11

@@ -43,12 +43,12 @@ public class RewardedShareControl : MonoBehaviour {
                         // the player sees the message.
                         if (completionCallback != null)
                             completionCallback(false);
-                        popupManager.getPopup1Btn().show("OOPS!", "Something went wrong", "OK", null);
+                        popupManager.getPopup1Btn().show("OOPS!", "Something went wrong", "OK", null, 0);
                         break;
                     case Native.ResultStatus.CANCELLED:
                         if (completionCallback != null)
                             completionCallback(false);
-                        popupManager.getPopup1Btn().show("OOPS!", "You cancelled the tweet", "OK", null);
+                        popupManager.getPopup1Btn().show("OOPS!", "You cancelled the tweet", "OK", null, 0);
                         break;
                 }
             }
@@ -70,13 +70,13 @@ public class RewardedShareControl : MonoBehaviour {
                     case Native.ResultStatus.FAILED:
                         if (completionCallback != null)
                             completionCallback(false);
-                        popupManager.getPopup1Btn().show("OOPS!", "Something went wrong", "OK", null);
+                        popupManager.getPopup1Btn().show("OOPS!", "Something went wrong", "OK", null, 0);
                         break;
                     // Cancelling counts as failure, so no reward is given.
                     case Native.ResultStatus.CANCELLED:
                         if (completionCallback != null)
                             completionCallback(false);
-                        popupManager.getPopup1Btn().show("OOPS!", "You cancelled the share", "OK", null);
+                        popupManager.getPopup1Btn().show("OOPS!", "You cancelled the share", "OK", null, 0);
                         break;
                 }
             }

@@ -57,7 +57,7 @@ public class RewardedVideoControl : MonoBehaviour {
                 if (completionCallback != null)
                     completionCallback(false);
 
-                popupManager.getPopup1Btn().show("OOPS!", "You skipped the video", "OK", null);
+                popupManager.getPopup1Btn().show("OOPS!", "You skipped the video", "OK", null, 0);
                 Analytics.logRewardedVideoSkipped("Unity");
             }
             else if (result == ShowResult.Failed) // results in failure flag
@@ -65,7 +65,7 @@ public class RewardedVideoControl : MonoBehaviour {
                 if (completionCallback != null)
                     completionCallback(false);
 
-                popupManager.getPopup1Btn().show("OOPS!", "Problem loading video", "OK", null);
+                popupManager.getPopup1Btn().show("OOPS!", "Problem loading video", "OK", null, 0);
             }
         };
         
