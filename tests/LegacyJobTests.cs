@@ -1,0 +1,48 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Job 26: the older board (BoardControl) with its three lessons, played through the host.
+/// </summary>
+public class LegacyJobTests : GameTest {
+    [Fact]
+    public void LessonsPlaceTheirTilesAcceptTheExpectedMovesAndMarkTheTutorialComplete() {
+        start("scene_legacy_lessons");
+        Assert.Contains("Move 'A' to form a word", type("wait 1"));
+        Assert.Contains("1   P*  L*  A*  Y*", type("drag 0 2 1 2"));
+        Assert.Contains("Move 'R' to form two connected words", type("press mint"));
+        Assert.Contains("0   .   .   R*  A*  Y*", type("drag 1 0 0 2"));
+        Assert.Contains("Move 'D' elsewhere", type("press mint"));
+        Assert.Contains("1   E*  A*  S*  Y*", type("drag 1 4 3 4"));
+        type("press mint");
+        Assert.Contains("== scene_main ==", type("wait 2"));
+        Assert.Contains("int tutorial-completed=1", file("PlayerPrefs.txt"));
+    }
+
+    [Fact]
+    public void AMintedWordScoresAndGameOverSpellsItsLinesAndKeepsTheHighScore() {
+        start("scene_legacy");
+        type("wait 1");
+        // A first game deals T, O, P first: line them up on the bottom row.
+        for (int i = 0; i < 3; i++) {
+            string letter = "TOP".Substring(i, 1);
+            TileControl tile = Engine.allObjects.Select(go => go.GetComponent<TileControl>())
+                .First(t => t != null && t.slot != null && t.letterInfo.letter == letter);
+            type("drag " + tile.slot.row + " " + tile.slot.col + " 4 " + i);
+        }
+        Assert.Contains("4   T*  O*  P* ", Host.screen());
+        type("press mint");
+        int score = int.Parse(type("wait 2").Split('\n').First(l => l.StartsWith("  score: ")).Substring(9));
+        Assert.True(score > 0);
+
+        find<BoardControl>().forceGameOver = true;
+        string over = type("wait 2");
+        Assert.Contains("1   G   A   M   E", over);
+        Assert.Contains("2   .   O   V   E   R", over);
+
+        start("scene_legacy");
+        Assert.Equal(score, DataManager.instance.localProvider.getHighScore());
+        Assert.Contains("top", file("MyWords.txt"));
+    }
+}
