@@ -11,7 +11,7 @@ using System.Reflection;
 namespace UnityEngine {
 
     public static class Engine {
-        class Invocation { public MonoBehaviour target; public string method; public float due, repeat; public long order; }
+        class Invocation { public MonoBehaviour target; public string method; public float due; public long order; }
         class Scene { public string name; public Action build; }
 
         internal static List<GameObject> objects = new List<GameObject>();
@@ -33,7 +33,6 @@ namespace UnityEngine {
 
         // ---------------------------------------------------------------- host interface
         public static void registerScene(string name, Action build) { scenes.Add(new Scene { name = name, build = build }); }
-        public static string sceneName(int index) { return index >= 0 && index < scenes.Count ? scenes[index].name : null; }
 
         // Forgets every object, scheduled call and setting held in memory, so a new run starts clean.
         public static void reset() {
@@ -152,7 +151,7 @@ namespace UnityEngine {
 
         static GameObject cloneTree(GameObject source, Transform parent, Dictionary<Object, Object> map) {
             GameObject copy = new GameObject(parent == null ? source.name + "(Clone)" : source.name);
-            copy.tag = source.tag; copy.layer = source.layer; copy.activeSelf = source.activeSelf;
+            copy.tag = source.tag; copy.activeSelf = source.activeSelf;
             map[source] = copy;
             for (int i = 0; i < source.components.Count; i++) {
                 Component from = source.components[i];
@@ -287,14 +286,11 @@ namespace UnityEngine {
             try { action(); } catch (Exception e) { Debug.LogException(e); }
         }
 
-        internal static void invoke(MonoBehaviour target, string method, float delay, float repeat) {
-            invocations.Add(new Invocation { target = target, method = method, due = Time.time + delay, repeat = repeat, order = ++counter });
+        internal static void invoke(MonoBehaviour target, string method, float delay) {
+            invocations.Add(new Invocation { target = target, method = method, due = Time.time + delay, order = ++counter });
         }
         internal static void cancelInvoke(MonoBehaviour target, string method) {
             invocations.RemoveAll(i => i.target == (object)target && (method == null || i.method == method));
-        }
-        internal static bool isInvoking(MonoBehaviour target, string method) {
-            return invocations.Any(i => i.target == (object)target && i.method == method);
         }
 
         static void runInvocations() {
@@ -305,7 +301,6 @@ namespace UnityEngine {
                 if (next == null) return;
                 invocations.Remove(next);
                 if (next.target.destroyed) continue;
-                if (next.repeat > 0) { next.due += next.repeat; invocations.Add(next); }
                 MethodInfo m = findMethod(next.target.GetType(), next.method, 0);
                 if (m == null) Debug.LogError("Trying to Invoke method: " + next.target.GetType().Name + "." + next.method + " couldn't be called.");
                 else call(next.target, m, null);
@@ -321,16 +316,12 @@ namespace UnityEngine {
             return co;
         }
 
-        internal static void stopCoroutines(MonoBehaviour owner) {
-            foreach (Coroutine co in coroutines) if (co.owner == (object)owner) co.stopped = true;
-        }
-
         static void resumeCoroutines(bool endOfFrame) {
             foreach (Coroutine co in coroutines.ToArray()) {
                 if (co.stopped || co.owner.destroyed) { coroutines.Remove(co); continue; }
                 object w = co.waitingOn;
                 bool ready = endOfFrame ? w is WaitForEndOfFrame
-                    : !co.yieldedThisFrame && (w == null || (w is WaitForSeconds s && s.seconds <= Time.time));
+                    : !co.yieldedThisFrame && w == null;
                 if (ready) advance(co);
             }
             if (endOfFrame) foreach (Coroutine co in coroutines) co.yieldedThisFrame = false;
@@ -345,7 +336,6 @@ namespace UnityEngine {
                 object y = co.stack.Peek().Current;
                 if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
                 if (y is Coroutine) y = null;
-                if (y is WaitForSeconds s) y = new WaitForSeconds(Time.time + s.seconds);
                 co.waitingOn = y;
                 co.yieldedThisFrame = true;
                 return;

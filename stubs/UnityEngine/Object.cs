@@ -47,7 +47,6 @@ namespace UnityEngine {
         [NonSerialized] internal int serial;
         public bool activeSelf { get; internal set; } = true;
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) {
@@ -96,10 +95,8 @@ namespace UnityEngine {
                     if (c is T item && !c.destroyed) list.Add(item);
             return list.ToArray();
         }
-        public bool CompareTag(string t) { return tag == t; }
 
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) {
             bool received = false;
@@ -114,11 +111,6 @@ namespace UnityEngine {
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-
-        public static GameObject Find(string name) {
-            foreach (GameObject go in Engine.objects) if (go.name == name && go.activeInHierarchy) return go;
-            return null;
-        }
     }
 
     public class Component : Object {
@@ -127,10 +119,7 @@ namespace UnityEngine {
         public Transform transform { get { return gameObject.transform; } }
         public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
         public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
-        public void SendMessage(string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
-        public bool CompareTag(string t) { return gameObject.tag == t; }
     }
 
     public class Behaviour : Component {
@@ -152,15 +141,11 @@ namespace UnityEngine {
     public class MonoBehaviour : Behaviour {
         public static void print(object message) { Debug.Log(message); }
 
-        public void Invoke(string methodName, float time) { Engine.invoke(this, methodName, time, -1); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.invoke(this, methodName, time, repeatRate); }
+        public void Invoke(string methodName, float time) { Engine.invoke(this, methodName, time); }
         public void CancelInvoke() { Engine.cancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { Engine.cancelInvoke(this, methodName); }
-        public bool IsInvoking(string methodName) { return Engine.isInvoking(this, methodName); }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.startCoroutine(this, routine); }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.stopped = true; }
-        public void StopAllCoroutines() { Engine.stopCoroutines(this); }
     }
 
     public class Coroutine {
@@ -172,8 +157,4 @@ namespace UnityEngine {
 
     public class YieldInstruction { }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForSeconds : YieldInstruction {
-        internal float seconds;
-        public WaitForSeconds(float seconds) { this.seconds = seconds; }
-    }
 }

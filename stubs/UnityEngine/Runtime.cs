@@ -69,7 +69,6 @@ namespace UnityEngine {
         internal static void reseed() { rand = make(); }
         public static int Range(int min, int max) { return max <= min ? min : rand.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)rand.NextDouble() * (max - min); }
-        public static float value { get { return (float)rand.NextDouble(); } }
     }
 
     // Saved as readable "type key=value" lines in PlayerPrefs.txt in the data folder, rewritten
@@ -106,8 +105,6 @@ namespace UnityEngine {
         public static void SetFloat(string key, float value) { set(key, "float", value.ToString("R", CultureInfo.InvariantCulture)); }
         public static string GetString(string key, string defaultValue = "") { return get(key, "string") ?? defaultValue; }
         public static void SetString(string key, string value) { set(key, "string", value); }
-        public static bool HasKey(string key) { if (values == null) reload(); return values.ContainsKey(key); }
-        public static void Save() { }
     }
 
     public enum KeyCode { None, Escape, LeftArrow, RightArrow }
@@ -144,9 +141,6 @@ namespace UnityEngine {
         public static bool GetButton(string button) { return button == "Fire1" && held; }
         public static bool GetButtonDown(string button) { return button == "Fire1" && held && !wasHeld; }
         public static bool GetButtonUp(string button) { return button == "Fire1" && !held && wasHeld; }
-        public static bool GetMouseButton(int button) { return button == 0 && held; }
-        public static bool GetMouseButtonDown(int button) { return button == 0 && held && !wasHeld; }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && !held && wasHeld; }
         public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
         public static bool GetKeyDown(string name) {
             return name == "escape" ? keys.Contains(KeyCode.Escape) : name == "left" ? keys.Contains(KeyCode.LeftArrow)
@@ -186,7 +180,6 @@ namespace UnityEngine {
 
     public struct RaycastHit2D {
         public Collider2D collider;
-        public Transform transform { get { return collider?.transform; } }
         public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
 

@@ -16,8 +16,6 @@ namespace UnityEngine {
 
         public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
 
         public void SetParent(Transform newParent) { SetParent(newParent, true); }
         public void SetParent(Transform newParent, bool worldPositionStays) {
@@ -49,7 +47,6 @@ namespace UnityEngine {
             get { return parentTransform == null ? localPosition : parentTransform.TransformPoint(localPosition); }
             set { localPosition = parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
         }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 
         public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
         public Vector3 InverseTransformPoint(Vector3 p) {

@@ -54,7 +54,6 @@ namespace UnityEngine.EventSystems {
 namespace UnityEngine.SceneManagement {
 
     public static class SceneManager {
-        public static void LoadScene(string sceneName) { Application.LoadLevel(sceneName); }
     }
 }
 
