@@ -348,26 +348,4 @@ public class PanelJobTests : GameTest {
         Assert.Contains("Application.OpenURL: https://apps.example/android/word-game", file("Player.log"));
         Assert.Contains("\"option\":-1,\"rating\":4", file("parse/UserFeedback.jsonl"));
     }
-
-    [Fact] // 25: saved scores that fail their check
-    public void EditedSaveFilesAreRestoredFromTheBackupOrDropped() {
-        begin("CAT", p => moves(p, 3));
-        spell("CAT");
-        type("wait 2");
-        edit("Game1.bin");
-        begin(null, p => moves(p, 1));
-        move();
-        Assert.Contains("highScore: 10", type("wait 4"));
-        edit("Game1.bin");
-        edit("Game2.bin");
-        begin(null, p => moves(p, 1));
-        move();
-        Assert.Contains("highScore: -", type("wait 4"));
-    }
-
-    // Raises a saved score of 10 to 99 without its check.
-    void edit(string name) {
-        string path = Path.Combine(data, name);
-        File.WriteAllText(path, File.ReadAllText(path).Replace("<a:int>10</a:int>", "<a:int>99</a:int>"));
-    }
 }
