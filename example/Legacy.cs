@@ -17,23 +17,9 @@ public static class Legacy {
         BoardHelper helper = add<BoardHelper>(boardObj);
 
         // Prefabs: tiles with their clips, one slot per board size (5x5 to 8x8)
-        RuntimeAnimatorController tileClips = new RuntimeAnimatorController()
-            .add("state", (int)TileControl.State.SPAWN, 0.3f, null, "onTileDropComplete")
-            .add("state", (int)TileControl.State.MOVING, 0.25f, "moveFactor", "onTileDropComplete")
-            .add("state", (int)TileControl.State.DROPPED, 0.15f, null, "onTileDropComplete")
-            .add("emphasize", true, 0.5f);
-        ParticleSystem sparkle = add<ParticleSystem>(sprite("sparkle", prefabs, 0.5f).gameObject, p => p.startLifetime = 0.5f);
-        GameObject previewTile = Scenes.tile("previewTile", tileClips, sound, sparkle);
-        previewTile.tag = "Preview";
-        add<BoxCollider2D>(previewTile);
-        board.slotPrefabs = Enumerable.Range(5, 4).Select(n => {
-            float size = 5.5f / n;
-            GameObject slot = sprite("slot", prefabs, size).gameObject;
-            slot.tag = "Slot";
-            add<BoxCollider2D>(slot, c => c.size = new Vector2(size, size));
-            add<SlotControl>(slot, s => { s.letter2x = grow("2L", slot); s.letter3x = grow("3L", slot); s.wordX = grow("W", slot); });
-            return slot;
-        }).ToArray();
+        System.Func<string, GameObject> tile = Scenes.tileMaker(sound);
+        GameObject previewTile = Scenes.previewTileOf(tile);
+        board.slotPrefabs = Enumerable.Range(5, 4).Select(n => Scenes.slot(5.5f / n, 5.5f / n)).ToArray();
         GameObject top = obj("boardTop", canvas);
         top.transform.localPosition = new Vector3(0, 2.75f, 0);
         GameObject preview = ui("preview", canvas);
@@ -107,10 +93,10 @@ public static class Legacy {
         tutorial.nextButton = button("next", canvas, tutorial.nextAction, lessons).gameObject;
         tutorial.backButton = button("back", canvas, board.onBackPressed, false).gameObject;
         tutorial.bubbleManager = helper.bubbleManager = bubbles;
-        tutorial.goTilePrefab = Scenes.tile("goTile", tileClips, sound, sparkle);
+        tutorial.goTilePrefab = tile("goTile");
 
-        board.boardTop = top; board.tilePrefab = Scenes.tile("tile", tileClips, sound, sparkle);
-        board.gameOverTilePrefab = Scenes.tile("gameOverTile", tileClips, sound, sparkle);
+        board.boardTop = top; board.tilePrefab = tile("tile");
+        board.gameOverTilePrefab = tile("gameOverTile");
         board.previewSlot = preview; board.previewTilePrefab = previewTile;
         board.highlightImage = sprite("highlight", boardObj).gameObject;
         board.highlightImage.GetComponent<Renderer>().enabled = false;

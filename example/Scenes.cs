@@ -116,26 +116,16 @@ public static class Scenes {
         add<LetterSource>(boardObj);
 
         // Prefabs
-        RuntimeAnimatorController tileClips = new RuntimeAnimatorController()
-            .add("state", (int)TileControl.State.SPAWN, 0.3f, null, "onTileDropComplete")
-            .add("state", (int)TileControl.State.MOVING, 0.25f, "moveFactor", "onTileDropComplete")
-            .add("state", (int)TileControl.State.DROPPED, 0.15f, null, "onTileDropComplete")
-            .add("emphasize", true, 0.5f);
-        ParticleSystem sparkle = add<ParticleSystem>(sprite("sparkle", prefabs, 0.5f).gameObject, p => p.startLifetime = 0.5f);
-        GameObject tilePrefab = tile("tile", tileClips, sound, sparkle);
-        GameObject previewTile = tile("previewTile", tileClips, sound, sparkle);
-        previewTile.tag = "Preview";
-        add<BoxCollider2D>(previewTile);
-        GameObject slotPrefab = sprite("slot", prefabs, 1.1f).gameObject;
-        slotPrefab.tag = "Slot";
-        add<BoxCollider2D>(slotPrefab);
-        add<SlotControl>(slotPrefab, s => { s.letter2x = grow("2L", slotPrefab); s.letter3x = grow("3L", slotPrefab); s.wordX = grow("W", slotPrefab); });
+        Func<string, GameObject> tile = tileMaker(sound);
+        GameObject tilePrefab = tile("tile");
+        GameObject previewTile = previewTileOf(tile);
+        GameObject slotPrefab = slot(1.1f, 1);
 
         RectTransform margins = add<RectTransform>(obj("margins", canvas));
         margins.sizeDelta = new Vector2(5, 5);
         margins.localPosition = new Vector3(0, 0.3f, 0);
         add<BoardBuilder>(boardObj, b => {
-            b.boardTop = canvas; b.slotPrefab = slotPrefab; b.tilePrefab = tilePrefab; b.sparkleParticlePrefab = sparkle;
+            b.boardTop = canvas; b.slotPrefab = slotPrefab; b.tilePrefab = tilePrefab; b.sparkleParticlePrefab = tilePrefab.GetComponent<TileControl>().sparkleParticlePrefab;
             b.margins = margins; b.overlap = 0.1f;
         });
         add<BoardHighlighter>(boardObj, h => {
@@ -246,7 +236,7 @@ public static class Scenes {
         uiControl.previewBubbleText = "This letter comes next";
         button("home", over, uiControl.gotoTitleScreen);
         add<BoardAnalytics>(boardObj);
-        add<BoardMarquee>(boardObj, m => { m.lines = new[] { "GAME", "OVER" }; m.tilePrefab = tile("marqueeTile", tileClips, sound, sparkle); });
+        add<BoardMarquee>(boardObj, m => { m.lines = new[] { "GAME", "OVER" }; m.tilePrefab = tile("marqueeTile"); });
         add<PowerupControl>(boardObj, p => { p.notification = notification; p.contextButtonManager = context; p.letterChooser = letters; });
         Host.modal(new[] { "gameOver", "myWords", "mintedPanel", "helpPanel", "sharePanel", "meaningsPanel", "letterChooser",
             "offerPopup", "rewardPopup", "popup2", "popup1" }.Select(n => Engine.allObjects.First(go => go.name == n)).ToArray());
@@ -275,7 +265,34 @@ public static class Scenes {
             headerText = header, response = response, responseText = responseText, showObject = showObject, mintText = mintText };
     }
 
-    internal static GameObject tile(string name, RuntimeAnimatorController clips, SoundManager sound, ParticleSystem sparkle) {
+    /// <summary>Makes the tile prefabs of a scene, which share their animator clips and sparkle.</summary>
+    internal static Func<string, GameObject> tileMaker(SoundManager sound) {
+        RuntimeAnimatorController clips = new RuntimeAnimatorController()
+            .add("state", (int)TileControl.State.SPAWN, 0.3f, null, "onTileDropComplete")
+            .add("state", (int)TileControl.State.MOVING, 0.25f, "moveFactor", "onTileDropComplete")
+            .add("state", (int)TileControl.State.DROPPED, 0.15f, null, "onTileDropComplete")
+            .add("emphasize", true, 0.5f);
+        ParticleSystem sparkle = add<ParticleSystem>(sprite("sparkle", prefabs, 0.5f).gameObject, p => p.startLifetime = 0.5f);
+        return name => tile(name, clips, sound, sparkle);
+    }
+
+    internal static GameObject previewTileOf(Func<string, GameObject> tile) {
+        GameObject preview = tile("previewTile");
+        preview.tag = "Preview";
+        add<BoxCollider2D>(preview);
+        return preview;
+    }
+
+    /// <summary>A slot prefab: a sprite of the given size, a collider tagged "Slot", its booster icons.</summary>
+    internal static GameObject slot(float size, float hitSize) {
+        GameObject slot = sprite("slot", prefabs, size).gameObject;
+        slot.tag = "Slot";
+        add<BoxCollider2D>(slot, c => c.size = new Vector2(hitSize, hitSize));
+        add<SlotControl>(slot, s => { s.letter2x = grow("2L", slot); s.letter3x = grow("3L", slot); s.wordX = grow("W", slot); });
+        return slot;
+    }
+
+    static GameObject tile(string name, RuntimeAnimatorController clips, SoundManager sound, ParticleSystem sparkle) {
         GameObject t = sprite(name, prefabs).gameObject;
         TextMesh letter = add<TextMesh>(obj("letter", t));
         add<MeshRenderer>(letter.gameObject);

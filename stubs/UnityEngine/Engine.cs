@@ -72,7 +72,6 @@ namespace UnityEngine {
             foreach (Behaviour b in liveBehaviours())
                 if (b.isActiveAndEnabled && !b.destroyed) guarded(b.tick);
             resumeCoroutines(true);
-            Input.endFrame();
             foreach (var d in delayedDestroys.ToArray())
                 if (d.Key <= Time.time) { delayedDestroys.Remove(d); pendingDestroys.Add(d.Value); }
             flushDestroys();
@@ -269,17 +268,14 @@ namespace UnityEngine {
             if (m != null) call(b, m, args.Length == 0 ? null : args);
         }
 
-        internal static object call(object target, MethodInfo m, object[] args) {
+        internal static void call(object target, MethodInfo m, object[] args) {
             try {
-                object result = m.Invoke(target, args);
-                if (result is IEnumerator routine && target is MonoBehaviour mb) startCoroutine(mb, routine);
-                return result;
+                m.Invoke(target, args);
             } catch (TargetInvocationException e) {
                 Debug.LogException(e.InnerException ?? e);
             } catch (Exception e) {
                 Debug.LogException(e);
             }
-            return null;
         }
 
         static void guarded(Action action) {

@@ -135,7 +135,6 @@ namespace UnityEngine {
             keys = nextKeys; nextKeys = new HashSet<KeyCode>();
             currentTouches = nextTouches; nextTouches = new Touch[0];
         }
-        internal static void endFrame() { }
 
         public static Vector3 mousePosition { get { return pointer; } }
         public static bool GetButton(string button) { return button == "Fire1" && held; }
