@@ -110,6 +110,8 @@ public static class Scenes {
         GameObject canvas = ui("Canvas", null);
         GameObject surpriseObj = ui("surprise", canvas);
         GameObject boardObj = obj("Board");
+        // Above BoardCore, so its Start registers first and sees a mint's words before the session clears them.
+        add<BoardAnalytics>(boardObj);
         BoardCore core = add<BoardCore>(boardObj);
         BasicBoardSession session = tutorial ? add<AssistedBoardSession>(boardObj, tutorialSteps) : add<BasicBoardSession>(boardObj);
         add<BoardInput>(boardObj);
@@ -235,7 +237,6 @@ public static class Scenes {
         uiControl.floatColors = new[] { Color.white }; uiControl.preview = preview; uiControl.bubbleManager = bubbles;
         uiControl.previewBubbleText = "This letter comes next";
         button("home", over, uiControl.gotoTitleScreen);
-        add<BoardAnalytics>(boardObj);
         add<BoardMarquee>(boardObj, m => { m.lines = new[] { "GAME", "OVER" }; m.tilePrefab = tile("marqueeTile"); });
         add<PowerupControl>(boardObj, p => { p.notification = notification; p.contextButtonManager = context; p.letterChooser = letters; });
         Host.modal(new[] { "gameOver", "myWords", "mintedPanel", "helpPanel", "sharePanel", "meaningsPanel", "letterChooser",

@@ -3,6 +3,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Plays a timed pop-up for notable word formations and pauses the session while it is shown.
+/// Without a core (the legacy board), it only shows the pop-up: that board calls showEncouragement
+/// itself and holds its input while isShowing is set.
 /// </summary>
 public class EncouragementControl : MonoBehaviour {
     public enum EncouragementType { GOOD_GOING=0, GREAT_STUFF=1, DARN_GOOD=2, BINGO=3 };
@@ -26,7 +28,7 @@ public class EncouragementControl : MonoBehaviour {
     private int maxConnectedWords = 0;
 
     void Start() {
-        core.getDispatcher().register<WordsFormedEvent>(onWordsFormedEvent);
+        if (core != null) core.getDispatcher().register<WordsFormedEvent>(onWordsFormedEvent);
         animator = GetComponent<Animator>();
     }
 
@@ -72,13 +74,14 @@ public class EncouragementControl : MonoBehaviour {
 
     /// <summary>
     /// The type's numeric value indexes the voice, encouragementText and descriptionText, so those
-    /// must keep the enum order. Each call pauses the session, and each scheduled hide resumes it.
+    /// must keep the enum order. With a core, each call pauses the session, and each scheduled hide
+    /// resumes it.
     /// </summary>
     public void showEncouragement(EncouragementType type, string description = null) {
         soundManager.playEncouragementVoice((int)type);
         animator.SetBool("Enable", true);
         isShowing = true;
-        core.getSession().pause();
+        if (core != null) core.getSession().pause();
         if (titleText != null) {
             titleText.text = encouragementText[(int)type];
         }
@@ -93,7 +96,7 @@ public class EncouragementControl : MonoBehaviour {
     }
 
     public void hideEncouragement() {
-        core.getSession().resume();
+        if (core != null) core.getSession().resume();
         isShowing = false;
         animator.SetBool("Enable", false);
     }

@@ -41,8 +41,8 @@ public class RatingControl : MonoBehaviour {
 		int oldRating = curRating;
 		curRating = index + 1;
 		setRating (curRating);
-		// The second argument is true on the first rating, when the saved value was 0.
-		Analytics.logRatingSet (curRating, oldRating == 0);
+		// The second argument is true on a changed rating, when the saved value was not 0.
+		Analytics.logRatingSet (curRating, oldRating != 0);
 		// With the threshold 4, ratings 4 and 5 prompt for the app store.
 		if (index + 1 >=appStoreRatingThresh) {
 			feedbackControl.updateFeedback (-1);

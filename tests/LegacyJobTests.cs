@@ -34,7 +34,7 @@ public class LegacyJobTests : GameTest {
         Assert.Contains("4   T*  O*  P* ", Host.screen());
         type("press mint");
         int score = int.Parse(type("wait 2").Split('\n').First(l => l.StartsWith("  score: ")).Substring(9));
-        Assert.True(score > 0);
+        Assert.Equal(10, score);
 
         find<BoardControl>().forceGameOver = true;
         string over = type("wait 2");
@@ -44,5 +44,26 @@ public class LegacyJobTests : GameTest {
         start("scene_legacy");
         Assert.Equal(score, DataManager.instance.localProvider.getHighScore());
         Assert.Contains("top", file("MyWords.txt"));
+    }
+
+    [Fact]
+    public void AFullRowWordIsCheeredWhileTheClockWaitsAndThenMints() {
+        Host.start("scene_legacy");
+        DataManager.instance.config.playMode = BoardConfig.PlayMode.TIMED;
+        Host.run(Host.FRAME);
+        type("wait 1");
+        BoardControl board = find<BoardControl>();
+        for (int c = 0; c < 4; c++) board.placeTile("PEND".Substring(c, 1), 4, c);
+        board.placeTile("S", 3, 4);
+        string s = type("drag 3 4 4 4");
+        Assert.Contains("encouragementTitle: GOOD GOING!", s);
+        Assert.Contains("encouragementText: Your word covered a full row!", s);
+        // The clock waits while the pop-up shows, then runs on.
+        Assert.Contains("moves: 119 SECONDS", type("wait 1"));
+        s = type("wait 2");
+        Assert.DoesNotContain("GOOD GOING!", s);
+        Assert.Contains("moves: 117 SECONDS", s);
+        type("press mint");
+        Assert.Contains("score: 118", type("wait 2"));
     }
 }

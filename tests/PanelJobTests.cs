@@ -220,6 +220,9 @@ public class PanelJobTests : GameTest {
         Assert.DoesNotContain("option1", type("wait 1"));
         Assert.Contains("\"option\":0,\"rating\":2", file("parse/UserFeedback.jsonl"));
         Assert.Contains("int rating-stars=2", file("PlayerPrefs.txt"));
+        type("press star3");
+        Assert.Contains("ea=Rating Set&el=Initial&ev=2", analytics());
+        Assert.Contains("ea=Rating Set&el=Changed&ev=3", analytics());
     }
 
     [Fact] // 20
@@ -258,15 +261,18 @@ public class PanelJobTests : GameTest {
 
     [Fact] // 22
     public void PlayAndGameOverAreReportedToAnalytics() {
-        begin("CAT", p => moves(p, 3));
+        begin("CAT", p => moves(p, 4));
         type("press words");
         type("press words_back");
         spell("CAT");
+        type("press mint");
+        move();
         type("wait 1");
         string a = analytics();
         Assert.Contains("t=screenview&cd=Play Screen", a);
         Assert.Contains("ec=UI&ea=TAP&el=Words Minted", a);
         Assert.Contains("ec=Tutorial&ea=First Word&el=cat", a);
+        Assert.Contains("ec=Tutorial&ea=First Mint&el=cat&ev=1", a);
         Assert.Contains("ec=GamePlay&ea=GameOver - MOVES&el=NO_MOVES_LEFT&ev=10", a);
         Assert.Contains("ea=GameStats - MOVES&el=Words Formed&ev=1", a);
         Assert.Contains("ec=Tutorial&ea=First Game&el=MOVES&ev=10", a);
