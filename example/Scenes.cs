@@ -52,18 +52,14 @@ public static class Scenes {
         add<Blinker>(tap.gameObject, b => { b.blinkRate = 0.5f; b.images = new Image[0]; b.texts = new[] { tap }; });
         add<CloudGreeting>(mapped("greeting", canvas, "title_greeting").gameObject);
         add<VersionText>(text("version", canvas).gameObject);
+        TitleControl titleControl = add<TitleControl>(obj("Title"));
         for (int size = 0; size < 4; size++) {
             int code = size;
-            button("size" + (5 + size), canvas, () => DataManager.instance.config.setBoardSize(code));
+            button("size" + (5 + size), canvas, () => titleControl.setBoardSize(code));
         }
-        button("moves", canvas, () => play(BoardConfig.PlayMode.MOVES));
-        button("timed", canvas, () => play(BoardConfig.PlayMode.TIMED));
+        button("moves", canvas, () => titleControl.startGame((int)BoardConfig.PlayMode.MOVES));
+        button("timed", canvas, () => titleControl.startGame((int)BoardConfig.PlayMode.TIMED));
         settings(canvas, sound, null);
-    }
-
-    static void play(BoardConfig.PlayMode mode) {
-        DataManager.instance.config.playMode = mode;
-        Application.LoadLevel("scene_main");
     }
 
     internal static GameObject settings(GameObject canvas, SoundManager sound, BoardCore core) {
@@ -220,8 +216,6 @@ public static class Scenes {
             g.listView1 = ui("words3", wordsPage, false); g.listView2 = ui("words4", wordsPage, false); g.listView3 = ui("words56", wordsPage, false);
         });
         rating(stats, core, popups);
-        button("restart", over, () => {
-            if (tutorial) ((AssistedUIControl)core.GetComponent<UIControl>()).restartGame(); else gameOver.restartGame(); });
         button("share_score", stats, gameOver.shareScore);
         button("leaderboard", stats, gameOver.showLeaderBoards);
         button("word_lists", stats, gameOver.goRight);
@@ -236,6 +230,7 @@ public static class Scenes {
         uiControl.gameOverPanel = gameOver; uiControl.popupManager = popups; uiControl.floatOutText = floatText;
         uiControl.floatColors = new[] { Color.white }; uiControl.preview = preview; uiControl.bubbleManager = bubbles;
         uiControl.previewBubbleText = "This letter comes next";
+        button("restart", over, tutorial ? ((AssistedUIControl)uiControl).restartGame : (Action)gameOver.restartGame);
         button("home", over, uiControl.gotoTitleScreen);
         add<BoardMarquee>(boardObj, m => { m.lines = new[] { "GAME", "OVER" }; m.tilePrefab = tile("marqueeTile"); });
         add<PowerupControl>(boardObj, p => { p.notification = notification; p.contextButtonManager = context; p.letterChooser = letters; });
@@ -514,7 +509,7 @@ public static class Scenes {
         GameObject bloom = ui("bloom", canvas);
         ScreenShotGen gen = add<ScreenShotGen>(ui("screenshotGen", canvas), s => {
             s.core = core; s.captureObject = boardObj; s.sharePanel = share.gameObject; s.transition = share; s.soundManager = sound;
-            s.shareText = text("shareText", share.gameObject); s.imageHolder = add<Image>(ui("shot", share.gameObject));
+            s.shareText = text("shareText", share.gameObject, "Look at my board!"); s.imageHolder = add<Image>(ui("shot", share.gameObject));
             s.screenShotPath = "/"; s.genericText = "Look at my board!"; s.autoScreenShotLimit = 3; s.bonusAllocationValue = 0.5f;
             s.AutomatedText = new[] { "A full column word!", "A full row word!", "A full row and column!", "Half the board in words!" };
             s.bloomEffect = add<BloomEffect>(bloom, b => {

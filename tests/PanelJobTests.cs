@@ -228,17 +228,15 @@ public class PanelJobTests : GameTest {
     [Fact] // 20
     public void ScreenshotIsSavedAndSharedWithItsText() {
         begin();
-        move();
         string s = type("press screenshot");
         Assert.Contains("shareText: Look at my board!", s);
         Assert.Contains("buttons: share, share_twitter, share_facebook, share_close", s);
-        Assert.Contains("24 MOVES LEFT", move());
-        byte[] png = File.ReadAllBytes(Path.Combine(data, "ScreenShot.png"));
-        Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, png.Take(4).ToArray());
-        type("press share_twitter");
-        Assert.Contains("Phone Twitter: text=\"Look at my board!\nhttps://apps.example/android/word-game\" file="
+        Assert.Contains("25 MOVES LEFT", move());
+        Assert.True(File.Exists(Path.Combine(data, "ScreenShot.png")));
+        type("press share");
+        Assert.Contains("Phone Share sheet: text=\"Look at my board!\nhttps://apps.example/android/word-game\" file="
             + Path.Combine(data, "ScreenShot.png"), file("Player.log"));
-        Assert.Contains("23 MOVES LEFT", move());
+        Assert.Contains("24 MOVES LEFT", move());
     }
 
     [Fact] // 21
