@@ -174,7 +174,7 @@ public static class Host {
             s.Append(r + "  ");
             for (int c = 0; c < cols; c++) {
                 if (!grid.TryGetValue(r * 100 + c, out SlotControl slot)) { s.Append("    "); continue; }
-                string cell = tiles.TryGetValue(slot, out TileControl tile) ? letterOf(tile) + (tile.isMatched ? "*" : " ") : ". ";
+                string cell = tiles.TryGetValue(slot, out TileControl tile) ? tile.letterText.text + (tile.isMatched ? "*" : " ") : ". ";
                 string icon = slot.letter2x != null && slot.letter2x.gameObject.activeSelf ? "2"
                     : slot.letter3x != null && slot.letter3x.gameObject.activeSelf ? "3"
                     : slot.wordX != null && slot.wordX.gameObject.activeSelf ? "W" : " ";
@@ -183,13 +183,8 @@ public static class Host {
             s.AppendLine();
         }
         TileControl preview = previewSlot != null && visible(previewSlot) ? previewSlot.GetComponentsInChildren<TileControl>().FirstOrDefault(t => visible(t.gameObject)) : null;
-        if (preview != null) s.AppendLine("  preview: " + letterOf(preview));
+        if (preview != null) s.AppendLine("  preview: " + preview.letterText.text);
     }
 
     static string shown(GameObject go) { return go.name.Replace("(Clone)", ""); }
-
-    public static string letterOf(TileControl tile) {
-        Renderer r = tile.letterText.GetComponent<Renderer>();
-        return r != null && !r.enabled ? tile.letterInfo.letter : tile.letterText.text;
-    }
 }

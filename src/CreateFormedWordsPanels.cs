@@ -42,7 +42,7 @@ public class CreateFormedWordsPanels : MonoBehaviour {
 	}
 
 	public void startAnimatePanel() {
-		// This only opens during NORMAL play, so a paused session is not paused again or its
+		// This only opens while the session is PLAYING, so a paused session is not paused again or its
 		// panels rebuilt.
 		if (core.getSession().getSessionState() == BoardSession.GameState.PLAYING) {
 			resetFormedWords();

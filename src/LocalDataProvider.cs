@@ -30,15 +30,15 @@ public class LocalDataProvider : MonoBehaviour {
 	private DataManager.GameDataV1 dataV1;
 	private DataManager.GameDataV2 dataV2;
 
-	public HashSet<string> myWords { get; private set; }
-	public List<string> myWordsList { get; private set; }
+	public HashSet<string> myWords;
+	public List<string> myWordsList;
 
-	public int lastHighScore { get; private set; }
-	public int rampUpLevel { get; set; }
-	public DateTime specialOfferDate { get; set; }
-	public int specialDailyWordIndex { get; set; }
-	public bool specialDailyWordShown { get; set; }
-	public int loadedVersionNumber { get; private set; }
+	public int lastHighScore;
+	public int rampUpLevel;
+	public DateTime specialOfferDate;
+	public int specialDailyWordIndex;
+	public bool specialDailyWordShown;
+	public int loadedVersionNumber;
 
 	public int totalGamesPlayed {
 		get { return dataV2.totalGamesPlayed; }
@@ -208,8 +208,7 @@ public class LocalDataProvider : MonoBehaviour {
 		return playMode == BoardConfig.PlayMode.TIMED ? dataV1.highScoreTimed : dataV1.highScoreMoves;
 	}
 
-	// BinaryFormatter is gone; DataContractSerializer keeps the [Serializable] fields, private
-	// hashes included.
+	// DataContractSerializer keeps the [Serializable] fields, private hashes included.
 	private static T read<T>(string fileName) where T : class {
 		string path = Application.persistentDataPath + fileName;
 		if (!File.Exists(path)) {

@@ -29,7 +29,7 @@ public class ThemeProvider : MonoBehaviour {
 
 	public Color[] defaultBackgroundColors;
 
-	public bool updateInProgress { get; set; }
+	public bool updateInProgress;
 
 	public int currentTheme {
 		get { return PlayerPrefs.GetInt(KEY_THEME, 0); }

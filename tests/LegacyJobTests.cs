@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 26: the older board (BoardControl) with its three lessons, played through the host.
+/// The legacy board: the older board (BoardControl) with its three lessons, played through the host.
 /// </summary>
 public class LegacyJobTests : GameTest {
     [Fact]

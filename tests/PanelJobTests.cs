@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// PLAN.md jobs 10 to 25: the panels, pop-ups and services around play, driven as a player does.
+/// The panels, pop-ups and services around play, driven as a player does.
 /// </summary>
 public class PanelJobTests : GameTest {
 
@@ -64,15 +64,15 @@ public class PanelJobTests : GameTest {
         return go.GetComponent<SpriteRenderer>()?.color ?? go.GetComponent<Image>().color;
     }
 
-    // The colour's R, G and B times shade, within a hundredth.
-    static void near(Color color, Color actual, float shade = 1) {
-        Assert.True(Math.Abs(color.r * shade - actual.r) < 0.01f && Math.Abs(color.g * shade - actual.g) < 0.01f
-            && Math.Abs(color.b * shade - actual.b) < 0.01f, "expected " + color + " x " + shade + ", got " + actual);
+    // The colour's R, G and B, within a hundredth.
+    static void near(Color color, Color actual) {
+        Assert.True(Math.Abs(color.r - actual.r) < 0.01f && Math.Abs(color.g - actual.g) < 0.01f
+            && Math.Abs(color.b - actual.b) < 0.01f, "expected " + color + ", got " + actual);
     }
 
     // ------------------------------------------------------------------ one test a job
 
-    [Fact] // 10
+    [Fact] // Ramp-up
     public void RampUpTargetIsShownAndReachingItGivesMoreMovesNextGame() {
         begin("HOUSE", p => { p.movesMap[0].score = 10; p.movesMap[0].moves = 5; });
         Assert.Contains("instructionDescription: Score 10 to win 30 moves in the next game.", type("wait 1"));
@@ -87,7 +87,7 @@ public class PanelJobTests : GameTest {
         Assert.Contains("instructionTitle: TARGET: 300", type("wait 1"));
     }
 
-    [Fact] // 11
+    [Fact] // Rewards
     public void RewardedVideoOfferedNearTheEndGivesExtraMoves() {
         begin(null, p => { moves(p, 3); game(p, 2); p.rewardVideoTriggerMoves = 2; });
         string s = move();
@@ -100,7 +100,7 @@ public class PanelJobTests : GameTest {
         Assert.Contains("\"adid\":\"Unity Rewarded Video\"", file("parse/AdClick.jsonl"));
     }
 
-    [Fact] // 12
+    [Fact] // Encouragement
     public void FullLengthWordPopsUpEncouragementThatHoldsPlayWhileShown() {
         begin("HOUSE");
         spell("HOUSE");
@@ -112,7 +112,7 @@ public class PanelJobTests : GameTest {
         Assert.Contains("19 MOVES LEFT", move());
     }
 
-    [Fact] // 13
+    [Fact] // Back, exit and pause
     public void PauseHoldsTheBoardAndBackAsksBeforeExitingToTheTitle() {
         begin(null, p => game(p, 2));
         type("pause");
@@ -126,7 +126,7 @@ public class PanelJobTests : GameTest {
         Assert.Contains("ec=GamePlay&ea=GameExit - MOVES&el=ABANDON&ev=1", analytics());
     }
 
-    [Fact] // 14
+    [Fact] // Words panel and meanings
     public void MeaningsOfBoardWordsSwipeNewestFirstAndMintedWordsAreListed() {
         begin("CATSUN");
         spell("CAT");
@@ -149,7 +149,7 @@ public class PanelJobTests : GameTest {
         Assert.Contains("buttons: words_back, item#1, item#2", s);
     }
 
-    [Fact] // 15
+    [Fact] // Saved words
     public void SavedWordsListShowsWordsOfEarlierGamesWithMeanings() {
         begin("CAT", p => moves(p, 3));
         Assert.Contains("noMintedWords: No words minted yet", type("press minted"));
@@ -163,7 +163,7 @@ public class PanelJobTests : GameTest {
         Assert.Contains("meaning: feline mammal", type("press item"));
     }
 
-    [Fact] // 16
+    [Fact] // Help
     public void HelpPanesSwipeWithinTheirRangeAndHoldPlay() {
         begin();
         Assert.Contains("helpPage1: Drag a tile", type("press help"));
@@ -178,7 +178,7 @@ public class PanelJobTests : GameTest {
         Assert.Contains("24 MOVES LEFT", move());
     }
 
-    [Fact] // 17
+    [Fact] // Settings
     public void SettingsTurnMusicAndSoundOffAndOpenPromotions() {
         begin();
         string s = type("press settings");
@@ -196,21 +196,21 @@ public class PanelJobTests : GameTest {
         Assert.Contains("Application.OpenURL: https://apps.example/android/dots-game", file("Player.log"));
     }
 
-    [Fact] // 18
+    [Fact] // Themes
     public void ChosenThemeRecoloursThePanelsAndIsKeptForTheNextRun() {
         start("scene_title");
         type("press settings");
         Assert.Contains("theme#1(off), theme#2(on)", type("press theme#2"));
         type("wait 2");
         Color theme2 = DataManager.instance.theme.defaultBackgroundColors[1];
-        near(theme2, colorOf("panel"), 1.2f);
+        near(DataManager.instance.theme.getPopupColor(1), colorOf("panel"));
         Assert.Contains("int key-theme=1", file("PlayerPrefs.txt"));
         start("scene_title");
         near(theme2, colorOf("background"));
         Assert.Contains("theme#2(on)", type("press settings"));
     }
 
-    [Fact] // 19
+    [Fact] // Rating
     public void LowRatingAsksWhatToImproveAndUploadsTheAnswer() {
         begin(null, p => moves(p, 1));
         move();
@@ -225,7 +225,7 @@ public class PanelJobTests : GameTest {
         Assert.Contains("ea=Rating Set&el=Changed&ev=3", analytics());
     }
 
-    [Fact] // 20
+    [Fact] // Screenshot
     public void ScreenshotIsSavedAndSharedWithItsText() {
         begin();
         string s = type("press screenshot");
@@ -239,7 +239,7 @@ public class PanelJobTests : GameTest {
         Assert.Contains("24 MOVES LEFT", move());
     }
 
-    [Fact] // 21
+    [Fact] // Ads
     public void InterstitialIsLoadedOnOneExitAndShownOnTheNext() {
         start("scene_title");
         AdsManager.instance.minHiScoreMoves = 0;
@@ -257,7 +257,7 @@ public class PanelJobTests : GameTest {
         Assert.Contains("int wmadc=1", file("PlayerPrefs.txt"));
     }
 
-    [Fact] // 22
+    [Fact] // Analytics
     public void PlayAndGameOverAreReportedToAnalytics() {
         begin("CAT", p => moves(p, 4));
         type("press words");
@@ -276,7 +276,7 @@ public class PanelJobTests : GameTest {
         Assert.Contains("ec=Tutorial&ea=First Game&el=MOVES&ev=10", a);
     }
 
-    [Fact] // 23
+    [Fact] // Cloud config
     public void CloudConfigGreetsOnTheTitleAndColoursItsBackground() {
         Directory.CreateDirectory(Path.Combine(data, "parse"));
         File.WriteAllText(Path.Combine(data, "parse", "config.json"), "{\"Greeting\": \"Hello cloud\", \"BackgroundColors\": [4279312947]}");
@@ -285,7 +285,7 @@ public class PanelJobTests : GameTest {
         near(new Color32(0x11, 0x22, 0x33, 0xFF), colorOf("background"));
     }
 
-    [Fact] // 24
+    [Fact] // Title
     public void TitleShowsItsTextsAndStartsTheChosenBoardAndMode() {
         string s = start("scene_title");
         Assert.Contains("heading: LET'S MAKE WORDS", s);
@@ -297,7 +297,7 @@ public class PanelJobTests : GameTest {
         Assert.Contains("progress: 150 SECONDS", s);
     }
 
-    [Fact] // 25
+    [Fact] // Persistence
     public void HighScoreAndWordsAreKeptForTheNextRun() {
         begin("CAT", p => moves(p, 3));
         spell("CAT");
@@ -314,7 +314,7 @@ public class PanelJobTests : GameTest {
 
     // ------------------------------------------------------------------ rules the jobs rest on
 
-    [Fact] // 11: a skipped video and a dismissed offer
+    [Fact] // Rewards: a skipped video and a dismissed offer
     public void SkippedVideoGivesNoMovesAndTheNextOfferComesAsABanner() {
         begin(null, p => { moves(p, 3); game(p, 2); p.rewardVideoTriggerMoves = 2; });
         move();
@@ -331,7 +331,7 @@ public class PanelJobTests : GameTest {
         Assert.Contains("6 MOVES LEFT", type("press reward_close"));
     }
 
-    [Fact] // 13: the exit question's other answers
+    [Fact] // Back, exit and pause: the exit question's other answers
     public void NoKeepsPlayingAndYesInTheFirstGameQuitsTheApp() {
         begin();
         type("back");
@@ -342,7 +342,7 @@ public class PanelJobTests : GameTest {
         Assert.Contains("Application.Quit", file("Player.log"));
     }
 
-    [Fact] // 19: a high rating
+    [Fact] // Rating: a high rating
     public void HighRatingOffersTheStorePage() {
         begin(null, p => moves(p, 1));
         move();

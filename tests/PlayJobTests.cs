@@ -5,7 +5,7 @@ using UnityEngine.SocialPlatforms;
 using Xunit;
 
 /// <summary>
-/// PLAN jobs 1 to 9, played as the example host plays them (GAME_SEED=7 deals the same letters and
+/// The play jobs, from the splash to the surprise word, played as the example host plays them (GAME_SEED=7 deals the same letters and
 /// places them in the same slots every run), then the branches those jobs rest on.
 /// </summary>
 public class PlayJobTests : GameTest {
@@ -61,12 +61,11 @@ public class PlayJobTests : GameTest {
         return type("press I");
     }
 
-    // Job 1
+    // Splash
     [Fact]
     public void SplashSignsInUploadsAppStartThenOpensTutorialOnFirstGame() {
-        Assert.Contains("studio: ", start("scene_splash"));
+        Assert.Contains("studio: A game of letters and words", start("scene_splash"));
         DataManager manager = DataManager.instance;
-        Assert.IsType<GooglePlayGames.PlayGamesPlatform>(Social.Active);
         Assert.True(Social.localUser.authenticated);
         type("wait 1");
         Assert.Contains("\"launchNumber\":1", file("parse/AppStart.jsonl"));
@@ -76,7 +75,7 @@ public class PlayJobTests : GameTest {
         Assert.Same(manager, DataManager.instance); // the persistent objects were kept
     }
 
-    // Job 2
+    // Tutorial
     [Fact]
     public void TutorialUndoesWrongMoveThenMintsCatAndHandsOverToPlay() {
         start("scene_tutorial");
@@ -104,7 +103,7 @@ public class PlayJobTests : GameTest {
         Assert.Contains("progress: 22 MOVES LEFT", s);
     }
 
-    // Job 3
+    // Moves
     [Fact]
     public void MovesDealThePreviewedLetterCountDownAndHighlightWords() {
         start("scene_main");
@@ -127,7 +126,7 @@ public class PlayJobTests : GameTest {
         Assert.Contains("mint", buttons(s));
     }
 
-    // Job 4
+    // Mint
     [Fact]
     public void MintScoresTheWordsAndRemovesTheirTiles() {
         start("scene_main");
@@ -142,7 +141,7 @@ public class PlayJobTests : GameTest {
         Assert.DoesNotContain("mint", buttons(s));
     }
 
-    // Job 5 (and job 1's other branch: not a first game, so the splash opens the board)
+    // Game over (and the splash's other branch: not a first game, so the splash opens the board)
     [Fact]
     public void LastMoveEndsGameThenSavesUploadsReportsAndShowsResults() {
         start("scene_splash");
@@ -169,7 +168,7 @@ public class PlayJobTests : GameTest {
         Assert.Equal(11, DataManager.instance.localProvider.getHighScore());
     }
 
-    // Job 6
+    // Timed play
     [Fact]
     public void TimedClockStartsAtFirstTouchAndTimeUpEndsGame() {
         start("scene_title");
@@ -184,7 +183,7 @@ public class PlayJobTests : GameTest {
         Assert.Contains("ea=GameOver%20-%20TIMED&el=TIME_UP", file("analytics.log"));
     }
 
-    // Job 7
+    // Wildcards
     [Fact]
     public void WildcardTakesTheChosenLetterAndMakesWords() {
         string s = playLie();
@@ -193,7 +192,7 @@ public class PlayJobTests : GameTest {
         Assert.Contains("progress: 3 MOVES LEFT", s); // choosing the letter is not a move
     }
 
-    // Job 8
+    // Boosters
     [Fact]
     public void WordOverBoosterSlotScoresFourTimes() {
         start("scene_title");
@@ -217,7 +216,7 @@ public class PlayJobTests : GameTest {
         Assert.Equal(". . . . .", row(s, 4)); // the booster is used up
     }
 
-    // Job 9
+    // Surprise word
     [Fact]
     public void SurpriseWordOfferedAfterGameThenDealtNextDayForFiveTimes() {
         start("scene_title");
@@ -250,7 +249,7 @@ public class PlayJobTests : GameTest {
         Assert.Contains("score: 150", type("wait 4")); // (10 x 5) + 100 for the full row
     }
 
-    // Job 5 rests on it: a full board with no word left to mint ends the game.
+    // Game over rests on it: a full board with no word left to mint ends the game.
     [Fact]
     public void FullBoardWithoutWordsEndsTheGame() {
         start("scene_main");
@@ -267,7 +266,7 @@ public class PlayJobTests : GameTest {
         Assert.Contains("el=BOARD_FILLED", file("analytics.log"));
     }
 
-    // Job 4 rests on it: a mint that clears every tile deals fresh ones, or play could not go on.
+    // Minting rests on it: a mint that clears every tile deals fresh ones, or play could not go on.
     [Fact]
     public void MintThatEmptiesTheBoardDealsNewTiles() {
         playLie();

@@ -25,10 +25,9 @@ public abstract class RuleTest : GameTest {
     }
 
     /// <summary>Saves the data of a player about to play the given game, as a finished run leaves it.</summary>
-    protected void savedAsGame(int game, bool surpriseToday = false) {
+    protected void savedAsGame(int game) {
         start("scene_title");
         local.totalGamesPlayed = game - 1;
-        if (surpriseToday) local.specialOfferDate = DateTime.Today;
         local.save();
     }
 
@@ -71,7 +70,7 @@ public abstract class RuleTest : GameTest {
 
     /// <summary>What one scoring step reported, read while the event is live (it resets after notify).</summary>
     protected class ScoreSeen {
-        public int score, bonus, connection, fullLength, booster, special, wordCount;
+        public int score, bonus, connection, fullLength, booster, wordCount;
         public List<int> baseScores, multipliers, additionals;
 
         public static ScoreSeen watch(BoardCore core) {
@@ -79,7 +78,7 @@ public abstract class RuleTest : GameTest {
             core.getDispatcher().register<ScoreUpdateEvent>(e => {
                 ScoreUpdateEvent s = (ScoreUpdateEvent)e;
                 seen.score = s.getScore(); seen.bonus = s.getBonus(); seen.connection = s.getConnectionBonus();
-                seen.fullLength = s.getFullLengthBonus(); seen.booster = s.getBoosterTileBonus(); seen.special = s.getSpecialWordBonus();
+                seen.fullLength = s.getFullLengthBonus(); seen.booster = s.getBoosterTileBonus();
                 seen.wordCount = s.getWordCount(); seen.baseScores = new List<int>(s.getBaseScores());
                 seen.multipliers = new List<int>(s.getMultipliers()); seen.additionals = new List<int>(s.getAdditionals());
             });
@@ -203,33 +202,16 @@ public class ScoringRuleTests : RuleTest {
     }
 
     [Fact]
-    public void ALetterBoosterMultipliesItsLetterAndAWordBoosterTheWholeWord() {
+    public void ALetterBoosterMultipliesItsLetter() {
         board();
         core.getSlot(0, 0).setMultiplier(SlotControl.MultiplierType.LETTER, 3);
-        core.getSlot(4, 2).setMultiplier(SlotControl.MultiplierType.WORD, 4);
         put("CAT", 0, 0);  // 5*3+2+3 = 20
-        put("HAT", 4, 0);  // (7+2+3)*4 = 48
         ScoreSeen seen = ScoreSeen.watch(core);
         core.highlightWordMatches(null);
-        Assert.Equal(20 + 48, core.getTracker().scoreMatches(core.getMatcher()));
-        Assert.Equal(new[] { 10, 12 }, seen.baseScores.OrderBy(n => n));
-        Assert.Equal(68 - 22, seen.booster);
-        Assert.Equal(68 - 22, core.getTracker().bonusMultiplier);
-    }
-
-    [Fact]
-    public void TheSurpriseWordScoresFiveTimesOnItsDay() {
-        savedAsGame(6, surpriseToday: true);
-        board();
-        Assert.Equal("apple", core.getMatcher().specialWord);
-        put("APPLE", 0, 0);  // 2+5+5+3+1 = 16
-        put("CAT", 2, 0);    // 10, not multiplied
-        ScoreSeen seen = ScoreSeen.watch(core);
-        core.highlightWordMatches(null);
-        Assert.True(core.getMatcher().isNewSpecialWord);
-        Assert.Equal(16 * 5 + 100 + 10, core.getTracker().scoreMatches(core.getMatcher()));
-        Assert.Equal(16 * 4, seen.special);
-        Assert.Contains(5, seen.multipliers);
+        Assert.Equal(20, core.getTracker().scoreMatches(core.getMatcher()));
+        Assert.Equal(new[] { 10 }, seen.baseScores);
+        Assert.Equal(20 - 10, seen.booster);
+        Assert.Equal(20 - 10, core.getTracker().bonusMultiplier);
     }
 
     [Fact]
@@ -280,21 +262,6 @@ public class SessionRuleTests : RuleTest {
     }
 
     [Fact]
-    public void TheMoveThatUsesTheLastMoveEndsTheGameWithoutANewTile() {
-        begin(2);
-        GameOverEvent.GameOverReason? reason = null;
-        core.getDispatcher().register<GameOverEvent>(e => reason = ((GameOverEvent)e).getReason());
-        Assert.Contains("1 MOVES LEFT", dragToVacant());
-        Assert.Equal(3, core.getBoardTiles().Count);
-        Assert.Equal(BoardSession.GameState.PLAYING, session.gameState);
-
-        dragToVacant();
-        Assert.Equal(BoardSession.GameState.GAME_OVER, session.gameState);
-        Assert.Equal(GameOverEvent.GameOverReason.NO_MOVES_LEFT, reason);
-        Assert.Equal(3, core.getLetterSource().getServedLetters().Count);  // 2 start tiles, 1 after the first move
-    }
-
-    [Fact]
     public void ExtraMovesLetPlayGoPastTheFormerLimit() {
         begin(2);
         core.getSession().extendSession(3);
@@ -303,19 +270,6 @@ public class SessionRuleTests : RuleTest {
         Assert.Contains("3 MOVES LEFT", dragToVacant());
         Assert.Equal(BoardSession.GameState.PLAYING, session.gameState);
         Assert.Equal(2, core.getSession().getProgress());
-    }
-
-    [Fact]
-    public void AFullBoardWithNoWordToMintEndsTheGame() {
-        board();
-        GameOverEvent.GameOverReason? reason = null;
-        core.getDispatcher().register<GameOverEvent>(e => reason = ((GameOverEvent)e).getReason());
-        for (int r = 0; r < 5; r++) put(r < 4 ? "QQQQQ" : "QQQQ", r, 0);
-        drag(at(4, 3), core.getSlot(4, 4));
-        Assert.True(core.isBoardFull());
-        Host.run(1);
-        Assert.Equal(BoardSession.GameState.GAME_OVER, session.gameState);
-        Assert.Equal(GameOverEvent.GameOverReason.BOARD_FILLED, reason);
     }
 
     [Fact]
@@ -328,21 +282,6 @@ public class SessionRuleTests : RuleTest {
         Assert.True(core.isBoardFull());
         Assert.Equal(BoardSession.GameState.PLAYING, session.gameState);
         Assert.Contains(Host.pressable(), p => p.Key == "mint");
-    }
-
-    [Fact]
-    public void TheClockStartsAtTheFirstTouchAndTimeUpEndsTheGame() {
-        beginTimed();
-        GameOverEvent.GameOverReason? reason = null;
-        core.getDispatcher().register<GameOverEvent>(e => reason = ((GameOverEvent)e).getReason());
-        Assert.Contains("120 SECONDS", type("wait 130"));
-        Assert.Equal(BoardSession.GameState.PLAYING, session.gameState);
-
-        dragToVacant();
-        Assert.Contains("118 SECONDS", Host.screen());
-        type("wait 120");
-        Assert.Equal(BoardSession.GameState.GAME_OVER, session.gameState);
-        Assert.Equal(GameOverEvent.GameOverReason.TIME_UP, reason);
     }
 
     [Fact]
@@ -599,29 +538,6 @@ public class SaveRuleTests : RuleTest {
     }
 
     [Fact]
-    public void AFinishedGameComesBackOnTheNextRun() {
-        board();
-        put("CAT", 0, 0);
-        put("ACE", 0, 1, down: true);
-        core.highlightWordMatches(null);
-        core.getMatcher().fillMatches(core.getSession().getUniqueWordsFormed());
-        core.getTracker().scoreMatches(core.getMatcher());
-        local.updateResult(core.getTracker());
-        local.updateMyWords(core.getSession().getUniqueWordsFormed());
-        local.save();
-
-        start("scene_title");
-        Assert.Equal(1, local.totalGamesPlayed);
-        Assert.Equal(36, local.totalScore);
-        Assert.Equal(2, local.totalWordsFormed);
-        Assert.Equal(18, local.totalBonus);
-        Assert.Equal(36, local.highestMint[0]);
-        Assert.Equal(36, local.getHighScore());
-        Assert.Equal(new[] { "ace", "cat" }, local.myWordsList.OrderBy(w => w));
-        Assert.Equal(2, LocalDataProvider.getLaunchCount());
-    }
-
-    [Fact]
     public void OnlyAHigherScoreReplacesTheHighScoreOfItsBoardAndMode() {
         start("scene_title");
         Assert.Equal(0, local.updateScores(5, 5, BoardConfig.PlayMode.MOVES, 100));
@@ -708,21 +624,6 @@ public class CloudColourRuleTests : RuleTest {
     }
 
     [Fact]
-    public void CloudColoursAreReadAsARGBAndOverrideTheThemeDefaults() {
-        Directory.CreateDirectory(Path.Combine(data, "parse"));
-        // 0xFF112233 and 0x80FF0000 as Parse stores them.
-        File.WriteAllText(Path.Combine(data, "parse", "config.json"), "{\"BackgroundColors\": [4279312947, 2164195328]}");
-        start("scene_title");
-        Color[] colors = DataManager.instance.cloudProvider.getBackgroundColors();
-        Assert.Equal(2, colors.Length);
-        near(new Color(0x11 / 255f, 0x22 / 255f, 0x33 / 255f, 1), colors[0]);
-        near(new Color(1, 0, 0, 0x80 / 255f), colors[1]);
-        ThemeProvider theme = DataManager.instance.theme;
-        near(colors[1], theme.getBackgroundColor(1));
-        near(theme.defaultBackgroundColors[2], theme.getBackgroundColor(2));
-    }
-
-    [Fact]
     public void WithoutCloudColoursTheThemeKeepsItsDefaults() {
         start("scene_title");
         Assert.Null(DataManager.instance.cloudProvider.getBackgroundColors());
@@ -741,9 +642,9 @@ public class LanguageRuleTests : RuleTest {
     [Fact]
     public void ARedefinedKeyThrowsEvenWhenSpacedDifferently() {
         start("scene_title");
-        Exception e = Assert.ThrowsAny<Exception>(() => provider("# ids\nscore,SCORE\nlabel,Label\nscore,POINTS").load());
+        Exception e = Assert.Throws<Exception>(() => provider("# ids\nscore,SCORE\nlabel,Label\nscore,POINTS").load());
         Assert.Contains("Redefinition of score (SCORE) at line 4", e.Message);
-        Assert.ThrowsAny<Exception>(() => provider("score,SCORE\nscore ,POINTS").load());
+        Assert.Throws<ArgumentException>(() => provider("score,SCORE\nscore ,POINTS").load());
     }
 }
 

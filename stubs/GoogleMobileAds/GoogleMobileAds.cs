@@ -10,7 +10,7 @@ using UnityEngine;
 
 namespace GoogleMobileAds.Api {
 
-    public enum AdPosition { Top, Bottom }
+    public enum AdPosition { Top }
 
     public class AdSize {
         readonly string name;

@@ -65,14 +65,14 @@ namespace Parse {
             catch (Exception e) { return Task.FromException<ParseConfig>(e); }
         }
 
-        // Numbers are long (or double when not whole), arrays List<object>; an int or other
-        // number type is converted from them when it fits.
+        // Whole numbers are long, arrays List<object>; an int or other number type is converted
+        // from a long when it fits.
         public bool TryGetValue<T>(string key, out T result) {
             result = default(T);
             if (!values.TryGetValue(key, out object value)) return false;
             if (value is T direct) { result = direct; return true; }
             TypeCode code = Type.GetTypeCode(typeof(T));
-            if (!(value is long || value is double) || code < TypeCode.SByte || code > TypeCode.Decimal) return false;
+            if (!(value is long) || code < TypeCode.SByte || code > TypeCode.Decimal) return false;
             try { result = (T)Convert.ChangeType(value, typeof(T), CultureInfo.InvariantCulture); return true; }
             catch (Exception e) when (e is OverflowException || e is InvalidCastException) { return false; }
         }
@@ -87,20 +87,15 @@ namespace Parse {
             }
         }
 
+        // Only strings, whole numbers and arrays are asked for; any other value is read as null.
         static object convert(JsonElement e) {
             switch (e.ValueKind) {
-                case JsonValueKind.Number: return e.TryGetInt64(out long l) ? l : (object)e.GetDouble();
+                case JsonValueKind.Number: return e.TryGetInt64(out long l) ? l : (object)null;
                 case JsonValueKind.String: return e.GetString();
-                case JsonValueKind.True: return true;
-                case JsonValueKind.False: return false;
                 case JsonValueKind.Array:
                     var list = new List<object>();
                     foreach (JsonElement item in e.EnumerateArray()) list.Add(convert(item));
                     return list;
-                case JsonValueKind.Object:
-                    var dict = new Dictionary<string, object>();
-                    foreach (JsonProperty p in e.EnumerateObject()) dict[p.Name] = convert(p.Value);
-                    return dict;
                 default: return null;
             }
         }

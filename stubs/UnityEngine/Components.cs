@@ -35,11 +35,10 @@ namespace UnityEngine {
     }
 
     public class Sprite : Object {
-        public Texture2D texture;
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, name = "Sprite" }; }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { name = "Sprite" }; }
     }
 
-    public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
+    public enum TextureFormat { RGB24 = 3 }
 
     // A blank image: ReadPixels has no screen to read, so the pixels stay white.
     public class Texture2D : Object {
@@ -97,10 +96,7 @@ namespace UnityEngine {
         public void Stop() { isPlaying = false; }
     }
 
-    public class AudioClip : Object { }
-
     public class AudioSource : Behaviour {
-        public AudioClip clip;
         public float volume = 1;
         public bool loop;
         public bool isPlaying { get; private set; }

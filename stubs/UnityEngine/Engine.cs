@@ -285,8 +285,8 @@ namespace UnityEngine {
         internal static void invoke(MonoBehaviour target, string method, float delay) {
             invocations.Add(new Invocation { target = target, method = method, due = Time.time + delay, order = ++counter });
         }
-        internal static void cancelInvoke(MonoBehaviour target, string method) {
-            invocations.RemoveAll(i => i.target == (object)target && (method == null || i.method == method));
+        internal static void cancelInvoke(MonoBehaviour target) {
+            invocations.RemoveAll(i => i.target == (object)target);
         }
 
         static void runInvocations() {
@@ -305,8 +305,7 @@ namespace UnityEngine {
 
         // ---------------------------------------------------------------- coroutines
         internal static Coroutine startCoroutine(MonoBehaviour owner, IEnumerator routine) {
-            Coroutine co = new Coroutine { owner = owner };
-            co.stack.Push(routine);
+            Coroutine co = new Coroutine { owner = owner, routine = routine };
             coroutines.Add(co);
             advance(co);
             return co;
@@ -323,20 +322,13 @@ namespace UnityEngine {
             if (endOfFrame) foreach (Coroutine co in coroutines) co.yieldedThisFrame = false;
         }
 
+        // A routine yields null (the next frame) or WaitForEndOfFrame.
         static void advance(Coroutine co) {
-            while (co.stack.Count > 0) {
-                bool more;
-                try { more = co.stack.Peek().MoveNext(); }
-                catch (Exception e) { Debug.LogException(e); co.stopped = true; break; }
-                if (!more) { co.stack.Pop(); continue; }
-                object y = co.stack.Peek().Current;
-                if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
-                if (y is Coroutine) y = null;
-                co.waitingOn = y;
-                co.yieldedThisFrame = true;
-                return;
-            }
-            co.stopped = true;
+            try {
+                if (!co.routine.MoveNext()) { co.stopped = true; return; }
+            } catch (Exception e) { Debug.LogException(e); co.stopped = true; return; }
+            co.waitingOn = co.routine.Current;
+            co.yieldedThisFrame = true;
         }
     }
 }

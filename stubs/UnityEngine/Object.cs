@@ -39,7 +39,7 @@ namespace UnityEngine {
         }
     }
 
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+    public enum SendMessageOptions { DontRequireReceiver }
 
     public class GameObject : Object {
         [NonSerialized] internal List<Component> components = new List<Component>();
@@ -48,7 +48,6 @@ namespace UnityEngine {
         public bool activeSelf { get; internal set; } = true;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) {
             this.name = name;
             components.Add(new Transform { gameObject = this });
@@ -96,20 +95,14 @@ namespace UnityEngine {
             return list.ToArray();
         }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) {
-            bool received = false;
+        // Calls the method on each script of this object that has one; the stand-in's only caller
+        // asks DontRequireReceiver.
+        public void SendMessage(string methodName, SendMessageOptions options) {
             foreach (Component c in components.ToArray()) {
                 if (!(c is MonoBehaviour) || c.destroyed) continue;
-                MethodInfo m = Engine.findMethod(c.GetType(), methodName, value != null ? 1 : -1);
-                if (m == null) continue;
-                received = true;
-                object[] args = m.GetParameters().Length == 1 ? new object[] { value } : null;
-                Engine.call(c, m, args);
+                MethodInfo m = Engine.findMethod(c.GetType(), methodName, 0);
+                if (m != null) Engine.call(c, m, null);
             }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
     }
 
@@ -142,15 +135,14 @@ namespace UnityEngine {
         public static void print(object message) { Debug.Log(message); }
 
         public void Invoke(string methodName, float time) { Engine.invoke(this, methodName, time); }
-        public void CancelInvoke() { Engine.cancelInvoke(this, null); }
-        public void CancelInvoke(string methodName) { Engine.cancelInvoke(this, methodName); }
+        public void CancelInvoke() { Engine.cancelInvoke(this); }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.startCoroutine(this, routine); }
     }
 
     public class Coroutine {
         internal MonoBehaviour owner;
-        internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal IEnumerator routine;
         internal bool stopped, yieldedThisFrame;
         internal object waitingOn;
     }

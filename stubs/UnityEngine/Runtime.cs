@@ -46,7 +46,6 @@ namespace UnityEngine {
         internal static void reset() { lock (sync) logPath = null; }
 
         public static void Log(object message) { write(message?.ToString() ?? "Null"); }
-        public static void LogWarning(object message) { write("Warning: " + message); }
         public static void LogError(object message) { write("Error: " + message); }
         public static void LogException(Exception e) {
             write("Exception: " + e);
@@ -99,10 +98,6 @@ namespace UnityEngine {
 
         public static int GetInt(string key, int defaultValue = 0) { return int.TryParse(get(key, "int"), out int v) ? v : defaultValue; }
         public static void SetInt(string key, int value) { set(key, "int", value.ToString(CultureInfo.InvariantCulture)); }
-        public static float GetFloat(string key, float defaultValue = 0) {
-            return float.TryParse(get(key, "float"), NumberStyles.Float, CultureInfo.InvariantCulture, out float v) ? v : defaultValue;
-        }
-        public static void SetFloat(string key, float value) { set(key, "float", value.ToString("R", CultureInfo.InvariantCulture)); }
         public static string GetString(string key, string defaultValue = "") { return get(key, "string") ?? defaultValue; }
         public static void SetString(string key, string value) { set(key, "string", value); }
     }
@@ -167,11 +162,10 @@ namespace UnityEngine {
 
     public class Collider2D : Behaviour {
         public Vector2 size = Vector2.one;
-        public Vector2 offset;
         public Bounds bounds {
             get {
                 Vector3 s = transform.lossyScale;
-                return new Bounds(transform.position + (Vector3)Vector2.Scale(offset, s), new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), 0));
+                return new Bounds(transform.position, new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), 0));
             }
         }
     }
@@ -194,11 +188,10 @@ namespace UnityEngine {
         }
     }
 
-    [AttributeUsage(AttributeTargets.Field)] public class MultilineAttribute : Attribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
+    [AttributeUsage(AttributeTargets.Field)] public class MultilineAttribute : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
     [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute(float height) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.All)] public class ExecuteInEditMode : Attribute { }
 }

@@ -1,6 +1,5 @@
 // Stand-in for Unity's social API (not Unity's code) over a local platform: the local player
-// signs in at once; scores and achievement progress are kept in memory and logged, and the
-// leaderboard and achievement screens are only logged.
+// signs in at once; scores are kept in memory and logged, and achievement progress is logged.
 using System;
 using System.Collections.Generic;
 using UnityEngine.SocialPlatforms;
@@ -14,8 +13,6 @@ namespace UnityEngine {
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback) {
             Active.ReportProgress(achievementID, progress, callback);
         }
-        public static void ShowLeaderboardUI() { Active.ShowLeaderboardUI(); }
-        public static void ShowAchievementsUI() { Active.ShowAchievementsUI(); }
 
         // Called by Engine.reset: a fresh local platform, and Play Games starts over too.
         public static void reset() {
@@ -30,7 +27,6 @@ namespace UnityEngine.SocialPlatforms {
     public interface ILocalUser {
         bool authenticated { get; }
         string userName { get; }
-        string id { get; }
         void Authenticate(Action<bool> callback);
     }
 
@@ -38,15 +34,12 @@ namespace UnityEngine.SocialPlatforms {
         ILocalUser localUser { get; }
         void ReportScore(long score, string board, Action<bool> callback);
         void ReportProgress(string achievementID, double progress, Action<bool> callback);
-        void ShowLeaderboardUI();
-        void ShowAchievementsUI();
     }
 
     public class LocalSocialPlatform : ISocialPlatform {
         class LocalUser : ILocalUser {
             public bool authenticated { get; private set; }
             public string userName { get { return "Local Player"; } }
-            public string id { get { return "local"; } }
             public void Authenticate(Action<bool> callback) {
                 authenticated = true;
                 Debug.Log("Social: authenticated as " + userName);
@@ -56,7 +49,6 @@ namespace UnityEngine.SocialPlatforms {
 
         readonly LocalUser user = new LocalUser();
         public List<KeyValuePair<string, long>> scores = new List<KeyValuePair<string, long>>();
-        public Dictionary<string, double> achievements = new Dictionary<string, double>();
 
         public ILocalUser localUser { get { return user; } }
         internal void log(string message) { Debug.Log(GetType().Name + "." + message); }
@@ -67,11 +59,8 @@ namespace UnityEngine.SocialPlatforms {
             callback?.Invoke(true);
         }
         public void ReportProgress(string achievementID, double progress, Action<bool> callback) {
-            achievements[achievementID] = progress;
             log("ReportProgress: " + achievementID + " " + progress);
             callback?.Invoke(true);
         }
-        public void ShowLeaderboardUI() { log("ShowLeaderboardUI"); }
-        public void ShowAchievementsUI() { log("ShowAchievementsUI"); }
     }
 }

@@ -65,7 +65,6 @@ namespace UnityEngine {
         public static Quaternion Euler(float ex, float ey, float ez) {
             return AngleAxis(ey, new Vector3(0, 1, 0)) * AngleAxis(ex, new Vector3(1, 0, 0)) * AngleAxis(ez, Vector3.forward);
         }
-        public static Quaternion Euler(Vector3 e) { return Euler(e.x, e.y, e.z); }
         public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
         public static Quaternion operator *(Quaternion a, Quaternion b) {
             return new Quaternion(
@@ -143,7 +142,6 @@ namespace UnityEngine {
         public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
         public static float Abs(float f) { return Math.Abs(f); }
         public static float Min(float a, float b) { return Math.Min(a, b); }
-        public static int Min(int a, int b) { return Math.Min(a, b); }
         public static float Clamp01(float v) { return v < 0 ? 0 : v > 1 ? 1 : v; }
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
     }
@@ -158,7 +156,7 @@ namespace UnityEngine {
     // A curve through its keys with straight segments between them.
     public class AnimationCurve {
         public Keyframe[] keys;
-        public WrapMode preWrapMode, postWrapMode;
+        public WrapMode postWrapMode;
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
         public static AnimationCurve Linear(float t0, float v0, float t1, float v1) {
             return new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
@@ -167,12 +165,9 @@ namespace UnityEngine {
         public float Evaluate(float time) {
             if (keys == null || keys.Length == 0) return 0;
             float start = keys[0].time, end = keys[keys.Length - 1].time, length = end - start;
-            if (length > 0 && (time > end && postWrapMode != WrapMode.Default && postWrapMode != WrapMode.Once && postWrapMode != WrapMode.ClampForever
-                               || time < start && preWrapMode != WrapMode.Default && preWrapMode != WrapMode.Once && preWrapMode != WrapMode.ClampForever)) {
-                WrapMode mode = time > end ? postWrapMode : preWrapMode;
-                float t = (time - start) % (mode == WrapMode.PingPong ? 2 * length : length);
-                if (t < 0) t += mode == WrapMode.PingPong ? 2 * length : length;
-                if (mode == WrapMode.PingPong && t > length) t = 2 * length - t;
+            if (length > 0 && time > end && postWrapMode != WrapMode.Default && postWrapMode != WrapMode.Once && postWrapMode != WrapMode.ClampForever) {
+                float t = (time - start) % (postWrapMode == WrapMode.PingPong ? 2 * length : length);
+                if (postWrapMode == WrapMode.PingPong && t > length) t = 2 * length - t;
                 time = start + t;
             }
             if (time <= start) return keys[0].value;
