@@ -509,8 +509,9 @@ public static class Scenes {
         GameObject bloom = ui("bloom", canvas);
         ScreenShotGen gen = add<ScreenShotGen>(ui("screenshotGen", canvas), s => {
             s.core = core; s.captureObject = boardObj; s.sharePanel = share.gameObject; s.transition = share; s.soundManager = sound;
-            s.shareText = text("shareText", share.gameObject, "Look at my board!"); s.imageHolder = add<Image>(ui("shot", share.gameObject));
-            s.screenShotPath = "/"; s.genericText = "Look at my board!"; s.autoScreenShotLimit = 3; s.bonusAllocationValue = 0.5f;
+            s.genericText = "Look at my board!"; s.shareText = text("shareText", share.gameObject, s.genericText);
+            s.imageHolder = add<Image>(ui("shot", share.gameObject));
+            s.screenShotPath = "/"; s.autoScreenShotLimit = 3; s.bonusAllocationValue = 0.5f;
             s.AutomatedText = new[] { "A full column word!", "A full row word!", "A full row and column!", "Half the board in words!" };
             s.bloomEffect = add<BloomEffect>(bloom, b => {
                 b.imageAnimate = add<Image>(bloom); b.animateTimer = 3; b.alphaCurve = curve(1, 1, 0); b.sizeCurve = curve(1, 0, 1); });

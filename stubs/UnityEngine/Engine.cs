@@ -253,8 +253,7 @@ namespace UnityEngine {
             MethodInfo found = null;
             for (Type t = type; t != null && found == null; t = t.BaseType) {
                 foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-                    int n = m.GetParameters().Length;
-                    if (m.Name == name && (argCount < 0 ? n <= 1 : n == argCount)) { found = m; if (n == Math.Max(argCount, 0)) break; }
+                    if (m.Name == name && m.GetParameters().Length == argCount) { found = m; break; }
                 }
             }
             methodCache[key] = found;
