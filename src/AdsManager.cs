@@ -79,15 +79,14 @@ public class AdsManager : MonoBehaviour {
 		if( enableAds && isPastEngagementInterval() && isHighScoreThresholdCrossed() && !DataManager.instance.policy.isFirstGame() )
 		{
 			print("Show interstitial");
-			popupInterstitial();
-			shown = true;
+			shown = popupInterstitial();
 			this.trigger = trigger;
 		}
 		return shown;
 	}
 
-	// Show interstitial if ad or chartboost preloaded
-	private void popupInterstitial()
+	// Show interstitial if ad or chartboost preloaded; false when only a load was scheduled
+	private bool popupInterstitial()
 	{
 		if( enableChartBoost && chartboostTurn() )
 		{
@@ -103,7 +102,9 @@ public class AdsManager : MonoBehaviour {
 		else
 		{
 			scheduleAdLoad();
+			return false;
 		}
+		return true;
 	}
 	
 	public void showBannerAd( bool show )
@@ -200,6 +201,10 @@ public class AdsManager : MonoBehaviour {
 		#endif
 		
 		print("Request interstitial");
+		if (interstitial != null)
+		{
+			interstitial.Destroy();
+		}
 		// Initialize an InterstitialAd.
 		interstitial = new InterstitialAd(adUnitId);
 		// Register for ad events.

@@ -65,10 +65,11 @@ public class AssistedBoardOperation : BoardOperation {
 		if(steps[curStep].expectedAction == AssistedStep.ExpectedAction.INITIAL){
 			showHeaderMessage(steps[curStep].headerText, steps[curStep].headerDelay);
 			showObject(steps[curStep].showObject);
-			// If every step is INITIAL, curStep stays at the last index because nextStep clamps,
-			// so the loop exits on the steps.Length check.
+			// nextStep clamps at the last index, so the loop stops itself after placing the last
+			// step's tile when every remaining step is INITIAL.
 			while(curStep < steps.Length && steps[curStep].expectedAction == AssistedStep.ExpectedAction.INITIAL){
 				placeNextTile(curStep);
+				if(curStep == steps.Length-1) break;
 				nextStep();
 			}
 			if(steps[curStep].expectedAction == AssistedStep.ExpectedAction.TILE_MOVE){

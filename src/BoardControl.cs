@@ -806,11 +806,9 @@ public class BoardControl : MonoBehaviour {
                 }
             }
             // Last resort scans row by row for any empty cell, so a tile is always placed while
-            // one is free; the break leaves only the column loop, but the row loop's own condition
-            // still runs and may attach the same tile again, so placed alone does not prove a
-            // single attach.
+            // one is free; the row loop stops too once the tile is attached.
             if (!placed) {
-                for (row = 0; row < mNumRows; row++) {
+                for (row = 0; row < mNumRows && !placed; row++) {
                     for (col = 0; col < mNumCols; col++) {
                         if (mTileGrid[row, col] == null) {
                             attachTile(tile, row, col);

@@ -94,6 +94,8 @@ public class BoardHighlighter : MonoBehaviour {
     }
 
     public void hideGuide() {
+        // A guide still waiting on its delay must not show after it was hidden.
+        CancelInvoke();
         guide.GetComponent<Renderer>().enabled = false;
         outline.GetComponent<Renderer>().enabled = false;
         animateGuide = false;

@@ -218,7 +218,6 @@ public class DataManager : MonoBehaviour {
 			this.key1 = key1;
 			this.key2 = key2;
 
-			// highestMint is hashed here, but isHashValid does not compare highestMintHash.
 			for(int i=0;i<10;i++){
 				backupHighScoreMovesHash[i] = hash(backupHighScoreMoves[i]);
 				backupHighScoreTimedHash[i] = hash(backupHighScoreTimed[i]);
@@ -231,13 +230,13 @@ public class DataManager : MonoBehaviour {
 		}
 		
 		/// <summary>
-		/// Only the backup scores and the four totals are compared; highestMint does not affect the
-		/// result.
+		/// The backup scores, the highest mints and the four totals are compared.
 		/// </summary>
 		public bool isHashValid(){
 			for(int i=0;i<10;i++){
 				if((backupHighScoreMovesHash[i]!=hash(backupHighScoreMoves[i]))
-				   || (backupHighScoreTimedHash[i]!=hash(backupHighScoreTimed[i]))){
+				   || (backupHighScoreTimedHash[i]!=hash(backupHighScoreTimed[i]))
+				   || (highestMintHash[i]!=hash(highestMint[i]))){
 					return false;
 				}
 			}

@@ -54,10 +54,11 @@ public class DialogControl : MonoBehaviour {
     {
         if (flyOutListener != null)
         {
-            flyOutListener();
-            // Cleared after the call so a repeated completion event does not run the listener
-            // twice.
+            // Cleared before the call so a repeated completion event does not run the listener
+            // twice, and a listener that flies in the next dialog keeps that dialog's listener.
+            OnFlyOutCompleteListener listener = flyOutListener;
             flyOutListener = null;
+            listener();
         }
     }
 

@@ -130,8 +130,8 @@ public class DynamicLetterGen : LetterGen {
 
     public void insert (string letters, int position, bool shuffle) {
         List<string> temp = getLetters (letters, shuffle);
-        // A position of Count - 1 or later appends to the end instead of inserting.
-        if (position < remainLetters.Count - 1) {
+        // A position of Count or later appends to the end instead of inserting.
+        if (position < remainLetters.Count) {
             remainLetters.InsertRange (position, temp);
             dumpRemaining ();
         }

@@ -59,9 +59,9 @@ public class Fader : MonoBehaviour {
 		float steps = (int)(fadeTime/Time.deltaTime);
 		
 		float startAlpha = color.a;
-		for(float i = 0; i < steps ;i++)
+		for(float i = 0; i <= steps ;i++)
 		{
-			// i/steps stays below 1, so the final frame may not reach the curve's end.
+			// The last step evaluates the curve at 1, so the target alpha is reached.
 			float factor = fadeCurve.Evaluate(i/steps);
 			color.a = Mathf.Lerp(startAlpha,finalAlpha,factor);
 			image.color = color;

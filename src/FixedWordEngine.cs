@@ -104,6 +104,7 @@ public class FixedWordEngine : WordEngine {
 		if ((flags & 1) != 0) {
 			for (int i = 0; i < FIRSTTIME_LETTERS.Length; i++) {
 				mRemainLetters.Add(FIRSTTIME_LETTERS[i]);
+				mInitialLetters.Append(FIRSTTIME_LETTERS[i]);
 			}
 		}
 

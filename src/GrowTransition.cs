@@ -2,8 +2,8 @@ using UnityEngine;
 
 
 /// <summary>
-/// Grows the object from zero to its current scale along the curve, then starts an optional child
-/// transition.
+/// Grows the object from zero to the scale it was given along the curve, then starts an optional
+/// child transition.
 /// </summary>
 public class GrowTransition : Transition
 {
@@ -14,6 +14,12 @@ public class GrowTransition : Transition
 	private float startTime;
 	private float finalScale; 
 	private bool triggerChild = false;
+
+	void Awake()
+	{
+		// The scale the object is given before it first wakes is the target of every grow.
+		finalScale = transform.localScale.x;
+	}
 
 	// Use this for initialization
 	void Start()
@@ -40,8 +46,6 @@ public class GrowTransition : Transition
 		if(background != null)
 			background.SetActive(true);
 		this.gameObject.SetActive(true);
-		// The scale at enter time is taken as the target, so it must be set before it is zeroed.
-		finalScale = transform.localScale.x;
 		transform.localScale = new Vector3(0,0,1);
 		startTime = Time.time;
 	}

@@ -21,10 +21,10 @@ public class LanguageProvider : MonoBehaviour
 				// A value that contains a comma is cut off at that comma.
 				String[] items = line.Trim().Split(',');
 				if (items != null && 2 <= items.Length) {
-					// The check uses the untrimmed key, but the add uses the trimmed one. A
-					// duplicate with different spacing can reach Add, which throws on it.
-					if (langWordList.ContainsKey(items[0])) {
-						throw new Exception("Redefinition of " + items[0] + " (" + langWordList[items[0]] + ") at line " + (index + 1));
+					// The check and the add both use the trimmed key, so a duplicate with different
+					// spacing is reported as a redefinition.
+					if (langWordList.ContainsKey(items[0].Trim())) {
+						throw new Exception("Redefinition of " + items[0].Trim() + " (" + langWordList[items[0].Trim()] + ") at line " + (index + 1));
 					}
 					langWordList.Add(items[0].Trim(), items[1].Trim());
 				}

@@ -68,8 +68,11 @@ public class MyWordsControl : MonoBehaviour {
 	private void refreshList(HashSet<MatchInfo> foundWords) {
 		// HashSet order is unspecified, so rows may come in a different order each time.
 		HashSet<MatchInfo>.Enumerator words = foundWords.GetEnumerator();
+		// Rows beyond the words found are hidden, so words of an earlier tracker do not stay listed.
 		foreach (ItemControl item in items) {
-			if (words.MoveNext()) {
+			bool found = words.MoveNext();
+			item.gameObject.SetActive(found);
+			if (found) {
 				item.setWord(words.Current);
 			}
 		}

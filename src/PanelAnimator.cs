@@ -38,9 +38,13 @@ public class PanelAnimator : MonoBehaviour
 			// At curve 0 the panel sits at its starting Y; at curve 1 it sits at Y 0.
 			float deltaY = initialY * (1-slideInAnim.Evaluate(Time.time - startTime));
 			rectTransform.anchoredPosition = new Vector2(rectTransform.anchoredPosition.x,deltaY);
-			// The shown callback fires on every frame after the trigger time, not just once.
+			// The shown callback fires once, on the first frame past the trigger time.
 			if(Time.time - startTime >= triggerTime && onShownCallback != null)
-				onShownCallback();
+			{
+				System.Action callback = onShownCallback;
+				onShownCallback = null;
+				callback();
+			}
 			break;
 		}
 		case State.HIDDEN:

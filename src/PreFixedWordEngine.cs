@@ -109,6 +109,7 @@ public class PreFixedWordEngine : WordEngine {
             for (int i = 0; i < FIRSTTIME_LETTERS.Length; i++)
             {
                 mRemainLetters.Add(FIRSTTIME_LETTERS[i]);
+                mInitialLetters.Append(FIRSTTIME_LETTERS[i]);
             }
         }
 
@@ -220,7 +221,7 @@ public class PreFixedWordEngine : WordEngine {
 
     private bool isBalanced(string word, List<string> current)
     {
-        return checkImbalance(word, current) != NORMALVOWEL;
+        return checkImbalance(word, current) == NORMALVOWEL;
     }
     private int checkImbalance(string word, List<string> current)
     {

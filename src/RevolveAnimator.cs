@@ -58,8 +58,8 @@ public class RevolveAnimator : MonoBehaviour
     void revolve(float x, float y)
     {
         // revolutionsPerMinute times 6 gives degrees per second; theta falls, so motion runs
-        // clockwise. Fixed rather than frame delta time is used per Update.
-        theta -= Time.fixedDeltaTime * 360.0f/60.0f * revolutionsPerMinute * speedFactor;
+        // clockwise. The frame's delta time keeps the speed whatever the frame rate.
+        theta -= Time.deltaTime * 360.0f/60.0f * revolutionsPerMinute * speedFactor;
         // Keeps theta within 0 up to cycle; with the default 360 this is one full turn.
         if (theta >= cycle) theta -= cycle;
         if (theta < 0.0f) theta += cycle;
@@ -80,6 +80,6 @@ public class RevolveAnimator : MonoBehaviour
 
 	void rotate()
     {
-        transform.Rotate(Vector3.forward, Time.fixedDeltaTime * degreesPerSecond * speedFactor);
+        transform.Rotate(Vector3.forward, Time.deltaTime * degreesPerSecond * speedFactor);
     }
 }

@@ -206,6 +206,7 @@ public class ScreenShotGen : MonoBehaviour {
         // Setting the count to the limit stops automatic captures until it wraps past the policy
         // interval.
         autoScreenShotCount = autoScreenShotLimit;
+        PlayerPrefs.SetInt(KEY_AUTO_SCRCOUNT, autoScreenShotCount);
         Native.shareImage(shareText.text + "\n" + Native.getStoreURL(), Application.persistentDataPath + screenShotPath + "ScreenShot.png");
         core.getSession().resume();
     }
@@ -213,6 +214,7 @@ public class ScreenShotGen : MonoBehaviour {
     public void shareScreenShotTwitter()
     {
         autoScreenShotCount = autoScreenShotLimit;
+        PlayerPrefs.SetInt(KEY_AUTO_SCRCOUNT, autoScreenShotCount);
         Native.shareImageTwitter(shareText.text + "\n" + Native.getStoreURL(), Application.persistentDataPath + screenShotPath + "ScreenShot.png");
         core.getSession().resume();
     }
@@ -220,6 +222,7 @@ public class ScreenShotGen : MonoBehaviour {
     public void shareScreenShotFacebook()
     {
         autoScreenShotCount = autoScreenShotLimit;
+        PlayerPrefs.SetInt(KEY_AUTO_SCRCOUNT, autoScreenShotCount);
         Native.shareImageFacebook(shareText.text + "\n" + Native.getStoreURL(), Application.persistentDataPath + screenShotPath + "ScreenShot.png");
         core.getSession().resume();
     }

@@ -88,10 +88,9 @@ public class SwipeHandler : MonoBehaviour {
             }
             else if (Input.touches[0].phase == TouchPhase.Canceled || Input.touches[0].phase == TouchPhase.Ended)
             {
-                // The distance uses the last Moved position, read before the end position is
-                // taken.
-                var distance = Vector2.Distance(touchStart, touchEnd);
+                // The end position is taken first, so the distance covers the whole travel.
                 touchEnd = Input.touches[0].position;
+                var distance = Vector2.Distance(touchStart, touchEnd);
 
                 var duration = (Time.time - tsTouchStart);
 

@@ -157,7 +157,7 @@ public class TutorialControl : MonoBehaviour {
 				if (hasMatch) {
 					hideLastBubble();
 
-					boardControl.getTile(1,2).setLocked();
+					boardControl.getTile(0,2).setLocked();
 					showBubble("Awesome! Mint connected words for bonus points", BubbleManager.Marker.MINT_BUTTON, BubbleManager.BubbleType.SMALL_ARROW_BM);
 
 					curStep = TutorialStep.FIRST_WORD_FORMED;

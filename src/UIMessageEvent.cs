@@ -71,12 +71,14 @@ public class UIMessageEvent : GameEvent {
     }
 
     /// <summary>
-    /// Text resets to empty rather than null, so getters return non-null after clearing.
+    /// Text resets to empty rather than null, so getters return non-null after clearing; the
+    /// location goes back to HEADER.
     /// </summary>
     public override void clear() {
         message = string.Empty;
         buttonText = string.Empty;
         delay = 0;
         highlight = false;
+        location = MessageLocation.HEADER;
 	}
 }

@@ -65,8 +65,9 @@ public class WordSource : MonoBehaviour {
     words = defaultWordList.text.Split('\n');
     dictionary = new Dictionary<string, WordInfo>();
     foreach(string s in words) {
-      // Keys are trimmed and lower-cased, but the stored word keeps its case. A repeated key makes
-      // Add throw.
+      // Keys are trimmed and lower-cased, but the stored word keeps its case. Blank lines are
+      // skipped; a repeated word makes Add throw.
+      if (s.Trim().Length == 0) continue;
       dictionary.Add(s.Trim().ToLower(), new WordInfo(s.Trim(),TAG_DEFAULT));
     }
     print("Loaded " + words.Length + " words, unique " + dictionary.Count);

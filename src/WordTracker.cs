@@ -57,9 +57,9 @@ public class WordTracker {
       foreach(MatchInfo wordInfo in set) {
         int fullPoints = wordInfo.fullPoints();
         if(policy.hasSpecialWord() && matcher.isSpecialWord(wordInfo)) {
-          // Holds the extra over plain points: 12 points at multiplier 3 gives a bonus of 24. Only
-          // the last special word in the move sets it.
-          specialWordBonus = fullPoints * (policy.getSpecialWordMultiplier() - 1);
+          // Holds the extra over plain points: 12 points at multiplier 3 gives a bonus of 24. Each
+          // special word in the move adds its own.
+          specialWordBonus += fullPoints * (policy.getSpecialWordMultiplier() - 1);
           fullPoints *= policy.getSpecialWordMultiplier();
           mults.Add(policy.getSpecialWordMultiplier());
         }

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -13,6 +14,7 @@ public class LegacyJobTests : GameTest {
         Assert.Contains("1   P*  L*  A*  Y*", type("drag 0 2 1 2"));
         Assert.Contains("Move 'R' to form two connected words", type("press mint"));
         Assert.Contains("0   .   .   R*  A*  Y*", type("drag 1 0 0 2"));
+        Assert.Contains("0   .   .   R*  A*  Y*", type("drag 0 2 4 0")); // the moved R stays until minted
         Assert.Contains("Move 'D' elsewhere", type("press mint"));
         Assert.Contains("1   E*  A*  S*  Y*", type("drag 1 4 3 4"));
         type("press mint");
@@ -44,6 +46,26 @@ public class LegacyJobTests : GameTest {
         start("scene_legacy");
         Assert.Equal(score, DataManager.instance.localProvider.getHighScore());
         Assert.Contains("top", file("MyWords.txt"));
+    }
+
+    // A random source whose every pick is the last row or column.
+    class LastPick : System.Random {
+        public override int Next(int maxValue) { return maxValue - 1; }
+    }
+
+    [Fact]
+    public void WhenEveryRandomPickMissesTheScanPlacesTheNewTileInOneCellOnly() {
+        start("scene_legacy");
+        type("wait 1");
+        BoardControl board = find<BoardControl>();
+        board.removeAllTiles();
+        for (int r = 0; r < 5; r++)
+            for (int c = 0; c < 5; c++)
+                if (!(r == 1 && c == 1) && !(r == 3 && c == 2)) board.placeTile("X", r, c);
+        typeof(BoardControl).GetField("mRand", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(board, new LastPick());
+        type("drag 0 0 1 1");
+        Assert.NotNull(board.getTile(0, 0));
+        Assert.Null(board.getTile(3, 2));
     }
 
     [Fact]

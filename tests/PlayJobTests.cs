@@ -91,12 +91,12 @@ public class PlayJobTests : GameTest {
         Assert.Contains("message: You made CAT!", type("wait 1"));
         type("press ok");
         type("press mint");
-        s = type("wait 2");
+        s = type("drag 4 4 4 0"); // before the guide's 2 s wait after the mint is over
         Assert.Equal(". . . . .", row(s, 2));
         Assert.Contains("score: 10", s);
-        Assert.Contains("progress: 24 MOVES LEFT", s); // the undone move was given back
-        type("drag 4 4 4 0");
+        Assert.Contains("progress: 23 MOVES LEFT", s); // the undone move was given back
         Assert.Contains("message: Well done! Each move brings a new letter.", type("wait 1"));
+        Assert.False(find<BoardHighlighter>().guide.GetComponent<Renderer>().enabled); // hidden for normal play
         type("press ok");
         s = type("drag 4 0 3 0");
         Assert.Equal("HS", letters(s)); // normal play deals the previewed H for the move

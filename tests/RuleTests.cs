@@ -215,6 +215,19 @@ public class ScoringRuleTests : RuleTest {
     }
 
     [Fact]
+    public void ABoosterIconTakenOffWhileGrowingGrowsToItsFullSizeWhenShownAgain() {
+        board();
+        SlotControl slot = core.getSlot(2, 2);
+        float size = slot.letter2x.transform.localScale.x;
+        slot.setMultiplier(SlotControl.MultiplierType.LETTER, 2);
+        Host.run(2.1f);
+        slot.resetMultiplier();
+        slot.setMultiplier(SlotControl.MultiplierType.LETTER, 2);
+        Host.run(3);
+        Assert.Equal(size, slot.letter2x.transform.localScale.x);
+    }
+
+    [Fact]
     public void ScoresAddUpAcrossMintsAndTheMatcherStartsEmptyAfterEach() {
         board();
         put("CAT", 0, 0);
@@ -644,7 +657,8 @@ public class LanguageRuleTests : RuleTest {
         start("scene_title");
         Exception e = Assert.Throws<Exception>(() => provider("# ids\nscore,SCORE\nlabel,Label\nscore,POINTS").load());
         Assert.Contains("Redefinition of score (SCORE) at line 4", e.Message);
-        Assert.Throws<ArgumentException>(() => provider("score,SCORE\nscore ,POINTS").load());
+        e = Assert.Throws<Exception>(() => provider("score,SCORE\nscore ,POINTS").load());
+        Assert.Contains("Redefinition of score (SCORE) at line 2", e.Message);
     }
 }
 

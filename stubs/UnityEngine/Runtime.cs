@@ -11,7 +11,6 @@ namespace UnityEngine {
     public static class Time {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; } = 1 / 30f;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeSinceLevelLoad { get { return time - Engine.levelLoadTime; } }
         internal static void advance(float dt) { deltaTime = dt; time += dt; }
         internal static void reset() { time = 0; deltaTime = 1 / 30f; }
