@@ -59,9 +59,10 @@ public class Fader : MonoBehaviour {
 		float steps = (int)(fadeTime/Time.deltaTime);
 		
 		float startAlpha = color.a;
-		for(float i = 0; i <= steps ;i++)
+		for(float i = 1; i <= steps ;i++)
 		{
-			// The last step evaluates the curve at 1, so the target alpha is reached.
+			// i/steps runs from 1/steps up to 1, so the last step reaches the curve's end; with no
+			// whole step the loop does not run.
 			float factor = fadeCurve.Evaluate(i/steps);
 			color.a = Mathf.Lerp(startAlpha,finalAlpha,factor);
 			image.color = color;

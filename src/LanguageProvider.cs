@@ -23,10 +23,11 @@ public class LanguageProvider : MonoBehaviour
 				if (items != null && 2 <= items.Length) {
 					// The check and the add both use the trimmed key, so a duplicate with different
 					// spacing is reported as a redefinition.
-					if (langWordList.ContainsKey(items[0].Trim())) {
-						throw new Exception("Redefinition of " + items[0].Trim() + " (" + langWordList[items[0].Trim()] + ") at line " + (index + 1));
+					String key = items[0].Trim();
+					if (langWordList.ContainsKey(key)) {
+						throw new Exception("Redefinition of " + key + " (" + langWordList[key] + ") at line " + (index + 1));
 					}
-					langWordList.Add(items[0].Trim(), items[1].Trim());
+					langWordList.Add(key, items[1].Trim());
 				}
 			}
 		}
