@@ -37,7 +37,8 @@ public class DialogControl : MonoBehaviour {
     public void flyInDialog(string text, OnFlyOutCompleteListener listener, float timeOut) {
         flyInDialog(text, listener);
         // Invoke looks the method up by name, so renaming flyOutDialog silently stops the timed
-        // fly-out.
+        // fly-out. A fly-out still pending from an earlier timed dialog is cancelled first.
+        CancelInvoke("flyOutDialog");
         Invoke("flyOutDialog", timeOut);
     }
     public void flyOutDialog()

@@ -142,7 +142,7 @@ public class FixedWordEngine : WordEngine {
 		// While the first-time letters are being served, balancing is skipped so they come out in
 		// order.
 		if ((mFlags & 1) == 1 
-			&& mRemoved <= FIRSTTIME_LETTERS.Length) {
+			&& mRemoved < FIRSTTIME_LETTERS.Length) {
 			status = NORMALVOWEL;
 		} else {
 			// The check covers the board letters plus the letter at the head of the queue.

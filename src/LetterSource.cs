@@ -113,7 +113,7 @@ public class LetterSource : MonoBehaviour {
       // generate values (0, window-1). We are guaranteed a 
       // WC at each window at a random place
       for(int i=0; i<wkCount; i++) {
-        offset = Random.Range(start, start + window - 1);
+        offset = Random.Range(start, start + window);
         wildcardPos[i] = offset;
         start += window;
       }

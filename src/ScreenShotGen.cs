@@ -24,6 +24,7 @@ public class ScreenShotGen : MonoBehaviour {
     public SoundManager soundManager;
     public Transition transition;
     Rect captureRange;
+    private Sprite lastScrnShot;
 
     private float noOfCols;
     private float noOfRows;
@@ -182,6 +183,12 @@ public class ScreenShotGen : MonoBehaviour {
             
             Sprite scrnShot = Sprite.Create(texture, new Rect(0, 0, (int)captureRange.width, (int)captureRange.height), new Vector2(0, 0));
             imageHolder.sprite = scrnShot;
+            // The previous capture's sprite and texture are released once the new one replaces them.
+            if (lastScrnShot != null) {
+                Destroy(lastScrnShot.texture);
+                Destroy(lastScrnShot);
+            }
+            lastScrnShot = scrnShot;
             // The generic text is not applied while the bloom animation is flagged.
             if (genericFlag && !bloomEffect.animateFlag) {
                 shareText.text = genericText;

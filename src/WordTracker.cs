@@ -35,8 +35,8 @@ public class WordTracker {
       mFoundWords.Add(info);
       // Base points are plain letter sums, with no slot multipliers.
       int basePoints = info.basePoints();
-      // maxWordMult is only set inside fullPoints, which runs in the loop below. This reads
-      // whatever earlier fullPoints calls on this MatchInfo left.
+      // maxWordMult is only set inside fullPoints, so it runs here before the multiplier is read.
+      info.fullPoints();
       int wordMul = info.getMaxWordMult();
       if(wordMul > 1) {
         mults.Add(wordMul);

@@ -235,11 +235,11 @@ public class PlayJobTests : GameTest {
         Assert.Contains("notification: SURPRISE WORD: HOUSE", type("press surprise_ok"));
         type("drag 4 1 0 1");
         type("drag 3 4 0 2");
-        type("drag 2 0 0 0");
+        type("drag 2 0 0 3");
+        type("drag 2 2 0 0");
         type("tap 0 0");
         type("press contextButton");
         type("press H");
-        type("drag 2 2 0 3");
         string s = type("drag 2 1 0 4");
         Assert.Equal("H* O* U* S* E*", row(s, 0));
         Assert.Contains("encouragementTitle: BINGO!", s);

@@ -35,7 +35,8 @@ namespace UnityEngine {
     }
 
     public class Sprite : Object {
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { name = "Sprite" }; }
+        public Texture2D texture;
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { name = "Sprite", texture = texture }; }
     }
 
     public enum TextureFormat { RGB24 = 3 }

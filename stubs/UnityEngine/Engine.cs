@@ -284,8 +284,8 @@ namespace UnityEngine {
         internal static void invoke(MonoBehaviour target, string method, float delay) {
             invocations.Add(new Invocation { target = target, method = method, due = Time.time + delay, order = ++counter });
         }
-        internal static void cancelInvoke(MonoBehaviour target) {
-            invocations.RemoveAll(i => i.target == (object)target);
+        internal static void cancelInvoke(MonoBehaviour target, string method = null) {
+            invocations.RemoveAll(i => i.target == (object)target && (method == null || i.method == method));
         }
 
         static void runInvocations() {

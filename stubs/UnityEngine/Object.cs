@@ -136,6 +136,7 @@ namespace UnityEngine {
 
         public void Invoke(string methodName, float time) { Engine.invoke(this, methodName, time); }
         public void CancelInvoke() { Engine.cancelInvoke(this); }
+        public void CancelInvoke(string methodName) { Engine.cancelInvoke(this, methodName); }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.startCoroutine(this, routine); }
     }
