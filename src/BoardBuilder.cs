@@ -69,7 +69,7 @@ public class BoardBuilder : MonoBehaviour {
         for (int i = 0; i < config.rows; ++i) {
             for (int j = 0; j < config.cols; ++j) {
                 // Row index moves down (y decreases), column index moves right.
-                GameObject gameObj = Instantiate(slotPrefab, new Vector3(initX + (sizePerSlot * j), initY - (sizePerSlot * i), 0), Quaternion.identity) as GameObject;
+                GameObject gameObj = Instantiate(slotPrefab, new Vector3(initX + (sizePerSlot * j), initY - (sizePerSlot * i), 0), Quaternion.identity);
                 gameObj.transform.localScale = new Vector3(scale, scale, 1);
                 SlotControl slot = gameObj.GetComponent<SlotControl>();
                 slot.initialize(this.transform, i, j);
@@ -88,7 +88,7 @@ public class BoardBuilder : MonoBehaviour {
     public TileControl makeTile(LetterInfo letter, GameObject prefab) {
         TileControl tile = null;
         if (letter != null) {
-            GameObject gameObj = Instantiate(prefab, Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject gameObj = Instantiate(prefab, Vector3.zero, Quaternion.identity);
             tile = gameObj.GetComponent<TileControl>();
             tile.sparkleParticlePrefab = sparkleParticlePrefab;
             tile.setLetter(letter);

@@ -667,7 +667,7 @@ public class BoardControl : MonoBehaviour {
                     x + slotWidth * j,
                     y - slotHeight * i,
                     0
-                ), Quaternion.identity) as GameObject;
+                ), Quaternion.identity);
                 SlotControl slot = obj.GetComponent<SlotControl>();
                 slot.initialize(transform, i, j);
                 mSlotGrid[i, j] = slot;
@@ -683,7 +683,7 @@ public class BoardControl : MonoBehaviour {
         TileControl tile = null;
         // A null letter produces no tile and returns null.
         if (letter != null) {
-            GameObject obj = Instantiate(prefab, Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject obj = Instantiate(prefab, Vector3.zero, Quaternion.identity);
             tile = obj.GetComponent<TileControl>();
             tile.setLetter(new LetterInfo(letter));
             tile.soundManager = soundManager;

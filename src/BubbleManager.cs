@@ -20,7 +20,7 @@ public class BubbleManager : MonoBehaviour {
     public Bubble attachBubble(string text, GameObject parent, BubbleType type)
     {
         GameObject bubblePrefab = bubblePrefabs[(int)type];
-        GameObject bubble = (GameObject)Instantiate(bubblePrefab, parent.transform.position, Quaternion.identity);
+        GameObject bubble = Instantiate(bubblePrefab, parent.transform.position, Quaternion.identity);
         RectTransform rect = bubble.GetComponent<RectTransform>();
         // With worldPositionStays set to true, the bubble keeps the marker's world position when
         // it is parented.

@@ -15,7 +15,7 @@ public class ContextButtonManager : MonoBehaviour {
     }
 
     public ContextButton makeSimpleButton(GameObject parent) {
-        GameObject button = (GameObject) Instantiate(simpleButtonPrefab);
+        GameObject button = Instantiate(simpleButtonPrefab);
         button.transform.SetParent(parent.transform);
         alignToBounds(button, parent);
         button.SetActive(true);

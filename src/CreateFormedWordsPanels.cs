@@ -103,7 +103,7 @@ public class CreateFormedWordsPanels : MonoBehaviour {
 	void addItem(WordProvider.WordInfo wordInfo, bool isNew) {
         // Repeated words are skipped, so each word gets at most one panel.
         if (!formedWordSet.Contains(wordInfo.word)) {
-            GameObject newItem = Instantiate(formedWordContent) as GameObject;
+            GameObject newItem = Instantiate(formedWordContent);
             newItem.transform.parent = formedWordContent.transform.parent;
             FormedWordTemplate formedWordTemplate = newItem.GetComponent<FormedWordTemplate>();
             formedWordTemplate.wordMeaning(wordInfo.word, string.Empty, wordInfo.meaning);

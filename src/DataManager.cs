@@ -105,7 +105,7 @@ public class DataManager : MonoBehaviour {
 					hash = (hash ^ 61) ^ (hash >> 16);
 					hash = hash + (hash << 3);
 					hash = hash ^ (hash >> 4);
-					hash = hash * (int)0x27d4eb2d;
+					hash = hash * 0x27d4eb2d;
 					hash = hash ^ (hash >> 15);
 				}
 
@@ -208,7 +208,7 @@ public class DataManager : MonoBehaviour {
 				hash = (hash ^ 61) ^ (hash >> 16);
 				hash = hash + (hash << 3);
 				hash = hash ^ (hash >> 4);
-				hash = hash * (int)0x27d4eb2d;
+				hash = hash * 0x27d4eb2d;
 				hash = hash ^ (hash >> 15);
 			}
 			return hash;

@@ -229,7 +229,7 @@ public class DynamicLetterGen : LetterGen {
                 vowelRatio++;
             }
         }
-        vowelRatio /= (float)(word.Length + current.Count);
+        vowelRatio /= (word.Length + current.Count);
 
         if (vowelRatio < IMBALANCE_THRESH_LOWER)
             return HYPOVOWEL;

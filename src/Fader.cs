@@ -21,7 +21,7 @@ public class Fader : MonoBehaviour {
 	//==========================================================
 	void Start()
 	{
-		image = GetComponent<Image>() as Image;
+		image = GetComponent<Image>();
 		color = image.color;
 	}
 		

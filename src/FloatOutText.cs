@@ -26,7 +26,7 @@ public class FloatOutText : MonoBehaviour {
     public FloatOutText make(string text, Color color, float killTime = -1) {
         GameObject newOne = null;
 
-        newOne = (GameObject) Instantiate(gameObject, origin.position, Quaternion.identity);
+        newOne = Instantiate(gameObject, origin.position, Quaternion.identity);
 
         FloatOutText t = newOne.GetComponent<FloatOutText>();
 
@@ -50,7 +50,7 @@ public class FloatOutText : MonoBehaviour {
         float y = origin.position.y + (count - 1) * itemHeight / 2;
         Vector3 position = new Vector3(origin.position.x, y - (index * itemHeight), origin.position.z);
 
-        newOne = (GameObject) Instantiate(gameObject, position, Quaternion.identity);
+        newOne = Instantiate(gameObject, position, Quaternion.identity);
 
         FloatOutText t = newOne.GetComponent<FloatOutText>();
 

@@ -24,7 +24,7 @@ public class PanelAnimator : MonoBehaviour
 	// Use this for initialization
 	void Start()
 	{
-		rectTransform = GetComponent<RectTransform>() as RectTransform;
+		rectTransform = GetComponent<RectTransform>();
 		initialY = rectTransform.anchoredPosition.y;
 	}
 	

@@ -26,8 +26,8 @@ public class ScaleAnimator : MonoBehaviour
 
     void Start()
     {
-        originalScale = (Vector2)transform.localScale;
-        originalPosition = (Vector2)transform.localPosition;
+        originalScale = transform.localScale;
+        originalPosition = transform.localPosition;
     }
 
     void Update()

@@ -41,7 +41,7 @@ public class ScreenShotGen : MonoBehaviour {
         noOfRows = DataManager.instance.config.rows;
         // For example, an 8×8 board with bonusAllocationValue 0.5 gives 32, and more than 32
         // matched tiles are then needed.
-        minMatchTileCount = (int)((float)noOfRows * (float)noOfCols * bonusAllocationValue);
+        minMatchTileCount = (int)(noOfRows * noOfCols * bonusAllocationValue);
         autoScreenShotCount = PlayerPrefs.GetInt(KEY_AUTO_SCRCOUNT);
 
     }

@@ -24,7 +24,7 @@ public class ScrollScript : MonoBehaviour {
 	void Start () {
         dots = new Image[createTutorials.tutorialObjects.Length];
         for (int i = 0; i < createTutorials.tutorialObjects.Length; i++) {
-                GameObject itemDot = GameObject.Instantiate(dot.gameObject) as GameObject;
+                GameObject itemDot = GameObject.Instantiate(dot.gameObject);
 
                 itemDot.transform.SetParent(dotHolder.transform);
                 itemDot.transform.localScale = Vector3.one;

@@ -11,7 +11,7 @@ public class ThemeControl : MonoBehaviour {
 		theme = DataManager.instance.theme;
 		toggles = new Toggle[theme.defaultBackgroundColors.Length];
 		for (int i = 0; i < toggles.Length; i++) {
-			GameObject tObj = Instantiate (togglePrefab.gameObject) as GameObject;
+			GameObject tObj = Instantiate (togglePrefab.gameObject);
 			tObj.transform.SetParent (transform);
 			tObj.transform.localScale = Vector3.one;
 			tObj.SetActive (true);

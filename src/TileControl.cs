@@ -221,7 +221,7 @@ public class TileControl : MonoBehaviour {
 
 	public void sparkle(){
 		if(sparkleParticlePrefab!=null){
-			ParticleSystem p = Instantiate(sparkleParticlePrefab,transform.position,Quaternion.identity) as ParticleSystem;
+			ParticleSystem p = Instantiate(sparkleParticlePrefab,transform.position,Quaternion.identity);
 			p.gameObject.SetActive(true);
 			p.Play();
 			// The particle object is destroyed once its start lifetime has elapsed, so each
