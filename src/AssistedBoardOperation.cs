@@ -174,8 +174,7 @@ public class AssistedBoardOperation : BoardOperation {
 			showObject(steps[curStep].showObject);
 			showHeaderMessage(steps[curStep].headerText, steps[curStep].headerDelay);
 			if(steps[curStep].response != AssistedStep.Response.NONE){
-				String resp = steps[curStep].responseText;
-				showResponseText(resp, steps[curStep].response);
+				showResponseText(steps[curStep].responseText, steps[curStep].response);
 			}else{
 				core.getHighlighter().showGuide(getOriginSlot(steps[curStep]),getDestinationSlot(steps[curStep]), 2f);
 			}

@@ -43,7 +43,6 @@ public class BoardAnalytics : MonoBehaviour {
 	}
 
 	private void onWordsFormedEvent(GameEvent evt){
-		WordsFormedEvent wfe = evt as WordsFormedEvent;
 		WordMatcher matcher = core.getMatcher();
 		if(matcher.hasNewMatches() && firstMatch){
 			firstMatch = false;
@@ -54,7 +53,6 @@ public class BoardAnalytics : MonoBehaviour {
 	}
 
 	private void onMintEvent(GameEvent evt){
-		MintEvent mintEvt = evt as MintEvent;
 		mintCount++;
 		if(firstGame){
 			// In the first game, only the first mint and the mint numbered trackMintNumber are

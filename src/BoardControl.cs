@@ -772,9 +772,8 @@ public class BoardControl : MonoBehaviour {
     private bool placeTile(TileControl tile) {
         bool placed = false;
         if (tile != null) {
-            int row = 0, col = 0;
-            row = mRand.Next(mNumRows);
-            col = mRand.Next(mNumCols);
+            int row = mRand.Next(mNumRows);
+            int col = mRand.Next(mNumCols);
             // In a first-time game the very first spawned tile goes to the middle row, column 1,
             // whatever the random pick was.
             if (mFirstTime && mSpawnCount == 0) {

@@ -137,8 +137,7 @@ public class BoardPolicy : MonoBehaviour {
     if (overrideCurrentGame) {
       return manualGameNumber;
     }
-    int currGame = localProvider.totalGamesPlayed;
-    return currGame + 1;
+    return localProvider.totalGamesPlayed + 1;
   }
 
   /// <summary>

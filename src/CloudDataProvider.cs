@@ -93,7 +93,7 @@ public class CloudDataProvider : MonoBehaviour{
 		loadDefaults ();
 		// The continuation runs when the fetch finishes; on failure it falls back to the cached
 		// config, so the values may remain those loaded by loadDefaults.
-		var task = ParseConfig.GetAsync().ContinueWith((t) => {
+		ParseConfig.GetAsync().ContinueWith((t) => {
 			ParseConfig config = null;
 			if(t.IsFaulted){
 				print ("Failed to fetch. Using Cached Config.");
@@ -140,7 +140,6 @@ public class CloudDataProvider : MonoBehaviour{
 	private Color[] loadBackgroundColors(ParseConfig config){
 		List<object> bgColorsData = new List<object>();
 		Color[] colors = null;
-		string color = null;
 		bool success = config.TryGetValue<List<object>>("BackgroundColors", out bgColorsData);
 		if (!success) {
 			print ("Failed to get data.");

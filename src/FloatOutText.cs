@@ -24,9 +24,7 @@ public class FloatOutText : MonoBehaviour {
     }
 
     public FloatOutText make(string text, Color color, float killTime = -1) {
-        GameObject newOne = null;
-
-        newOne = Instantiate(gameObject, origin.position, Quaternion.identity);
+        GameObject newOne = Instantiate(gameObject, origin.position, Quaternion.identity);
 
         FloatOutText t = newOne.GetComponent<FloatOutText>();
 
@@ -43,14 +41,12 @@ public class FloatOutText : MonoBehaviour {
     }
 
     public FloatOutText make(string text, Color color, int index, int count, float killTime = -1) {
-        GameObject newOne = null;
-
         // Centers the stack on the origin. For example, count 3 and itemHeight 2 put index 0, 1
         // and 2 at +2, 0 and -2.
         float y = origin.position.y + (count - 1) * itemHeight / 2;
         Vector3 position = new Vector3(origin.position.x, y - (index * itemHeight), origin.position.z);
 
-        newOne = Instantiate(gameObject, position, Quaternion.identity);
+        GameObject newOne = Instantiate(gameObject, position, Quaternion.identity);
 
         FloatOutText t = newOne.GetComponent<FloatOutText>();
 

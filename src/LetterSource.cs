@@ -109,12 +109,10 @@ public class LetterSource : MonoBehaviour {
       // starting at 0, 10 and 20.
       int window = moves / wkCount;
       int start = 0;
-      int offset;
       // generate values (0, window-1). We are guaranteed a 
       // WC at each window at a random place
       for(int i=0; i<wkCount; i++) {
-        offset = Random.Range(start, start + window);
-        wildcardPos[i] = offset;
+        wildcardPos[i] = Random.Range(start, start + window);
         start += window;
       }
     }

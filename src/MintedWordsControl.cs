@@ -32,10 +32,9 @@ public class MintedWordsControl : MonoBehaviour {
 		if (localProvider.myWordsList.Count > 0) 
 		{
 			noMintedWords.SetActive (false);
-			int i = localProvider.myWordsList.Count - 1;
 			// Example: 12 words with noOfItems 5 gives indexes 11 down to 7.
 			int minimumValue = localProvider.myWordsList.Count - noOfItems;
-			for (int j = i; (j >= minimumValue && j>=0); j--) 
+			for (int j = localProvider.myWordsList.Count - 1; (j >= minimumValue && j>=0); j--) 
 			{
 				refreshItem (localProvider.myWordsList[j]);
 			}

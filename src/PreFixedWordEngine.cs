@@ -178,7 +178,6 @@ public class PreFixedWordEngine : WordEngine {
     public override string getNextLetter(List<TileControl> activeTiles, List<TileControl> nextTiles)
     {
         List<string> activeLetters = getLetters(activeTiles, nextTiles);
-        string ret = null;
                 
         // Rebuilt with no flags, so the first-time letters are not served again.
         if (mRemainLetters.Count == 0)
@@ -187,7 +186,7 @@ public class PreFixedWordEngine : WordEngine {
         }
 
         // Nothing is balanced at serve time, and the board letters are not used.
-        ret = mRemainLetters[0].ToUpper();
+        string ret = mRemainLetters[0].ToUpper();
         mRemainLetters.RemoveAt(0);
 
         mRemoved++;

@@ -114,7 +114,6 @@ public class RampUpControl : MonoBehaviour {
 	void onGameOverEvent (GameEvent evt)
 	{
 		if (config.playMode == BoardConfig.PlayMode.MOVES) {
-			WordTracker tracker = core.getTracker();
 			bool promotion = policy.updateRampUpLevel();
 			if (promotion) {
 				int moves = policy.getAllowedMoves ();
@@ -123,7 +122,6 @@ public class RampUpControl : MonoBehaviour {
 				showReward (rewardMessageTitle, string.Format (rewardMessages [level], moves));
 				print ("Great start! You now have " + moves + " moves");
 			} else if (!policy.isRampUpComplete ()) {
-				int remain = policy.getNextScoreThresh() - tracker.totalScore;
 				print ("Keep trying to reach " + policy.getNextScoreThresh ());
 				core.getDispatcher ().notifyConditional<PostGameEvent> (1);
 			} else {

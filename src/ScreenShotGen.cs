@@ -50,8 +50,6 @@ public class ScreenShotGen : MonoBehaviour {
     {
         if (core.getSession().getSessionState() == BoardSession.GameState.PLAYING)
         {
-            WordsFormedEvent evt1;
-            evt1 = evt as WordsFormedEvent;
             WordMatcher matcher = core.getMatcher();
 
             // Once the count passes the policy interval it wraps to 0, which re-enables automatic
@@ -143,10 +141,9 @@ public class ScreenShotGen : MonoBehaviour {
 
     public void captureScreenShot()
     {
-        Bounds totalBounds;
         // A new Bounds is a zero-size box at the world origin, so the origin is always inside the
         // result.
-        totalBounds = new Bounds();
+        Bounds totalBounds = new Bounds();
         Renderer[] renderers = captureObject.transform.GetComponentsInChildren<Renderer>();
         foreach (Renderer renderer in renderers)
         {

@@ -65,29 +65,24 @@ public class UIControl : MonoBehaviour, BoardInput.KeyListener, BoardInput.AuxIn
 	private void onScoreUpdateEvent (GameEvent evt) {
 		ScoreUpdateEvent scoreEvent = (evt as ScoreUpdateEvent);
 		float delay = showPointsDelay;
-		int effectCount = 0;
 		// Each bonus shows 1 second after the one before it.
 		if (scoreEvent.getTotalBaseScore() > 0) {
 			floatOutText.make ("LETTER SCORE: " + scoreEvent.getTotalBaseScore (), floatColors[0], floatKillTime).show (delay);
 		}
 		if (scoreEvent.getConnectionBonus() > 0) {
 			delay += 1;
-			effectCount++;
 			floatOutText.make ("INTERLOCKING BONUS: " + scoreEvent.getConnectionBonus (), floatColors[0], floatKillTime).show (delay);
 		}
 		if (scoreEvent.getFullLengthBonus() > 0) {
 			delay += 1;
-			effectCount++;
 			floatOutText.make ("FULL LENGTH BONUS: " + scoreEvent.getFullLengthBonus (), floatColors[0], floatKillTime).show (delay);
 		}
 		if (scoreEvent.getBoosterTileBonus() > 0) {
 			delay += 1;
-			effectCount++;
 			floatOutText.make ("BOOSTER TILE BONUS: " + scoreEvent.getBoosterTileBonus (), floatColors[0], floatKillTime).show (delay);
 		}
 		if (scoreEvent.getSpecialWordBonus() > 0) {
 			delay += 1;
-			effectCount++;
 			floatOutText.make ("SURPRISE WORD BONUS: " + scoreEvent.getSpecialWordBonus (), floatColors[0], floatKillTime).show (delay);
 		}
 		// The next delay is the last bonus delay plus half the kill time. For example, a letter

@@ -187,10 +187,9 @@ public class WordMatcher {
     buildWordGraph();
     List<HashSet<MatchInfo>> sets = new List<HashSet<MatchInfo>>();
     LinkedList<MatchInfo> queue = new LinkedList<MatchInfo>(mWordGraph.Keys);
-    HashSet<MatchInfo> current = null;
 
     while(queue.Count > 0) {
-      current = new HashSet<MatchInfo>();
+      HashSet<MatchInfo> current = new HashSet<MatchInfo>();
       // bfs queue
       LinkedList<MatchInfo> unvisited = new LinkedList<MatchInfo>();
       // start from first element
