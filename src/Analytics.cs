@@ -81,7 +81,7 @@ public class Analytics : MonoBehaviour {
 	{
 		// A board size of 1 appends " - 6x6" to the category, splitting gameplay events into two
 		// categories; any other size shares the plain "GamePlay" one.
-		GoogleAnalytics.Client.SendEventHit ("GamePlay" + ((boardSize == 1) ? " - 6x6" : string.Empty), "ChooseMode", string.Empty + playMode, 1);
+		GoogleAnalytics.Client.SendEventHit ("GamePlay" + ((boardSize == BoardConfig.BOARDSIZE_6X6) ? " - 6x6" : string.Empty), "ChooseMode", string.Empty + playMode, 1);
 	}
 
 	public static void logGameOver( string reason, BoardConfig.PlayMode playMode, int boardSize, int score )
@@ -89,27 +89,27 @@ public class Analytics : MonoBehaviour {
 		Debug.Log ("logGameOver: " + reason + ", " + playMode + ", " + score);
 		// The play mode is folded into the action and the reason into the label, with the final
 		// score as the value.
-		GoogleAnalytics.Client.SendEventHit ("GamePlay" + ((boardSize == 1) ? " - 6x6" : string.Empty), "GameOver - " + playMode, reason, score);
+		GoogleAnalytics.Client.SendEventHit ("GamePlay" + ((boardSize == BoardConfig.BOARDSIZE_6X6) ? " - 6x6" : string.Empty), "GameOver - " + playMode, reason, score);
 	}
 
 	public static void logGameExit( string reason, BoardConfig.PlayMode playMode, int boardSize, int progress)
 	{
 		Debug.Log ("logGameExit: " + reason + ", " + progress);
 		// Progress is sent as the value, so its unit is whatever the caller passes.
-		GoogleAnalytics.Client.SendEventHit ("GamePlay" + ((boardSize == 1) ? " - 6x6" : string.Empty), "GameExit - " + playMode, reason, progress);
+		GoogleAnalytics.Client.SendEventHit ("GamePlay" + ((boardSize == BoardConfig.BOARDSIZE_6X6) ? " - 6x6" : string.Empty), "GameExit - " + playMode, reason, progress);
 	}
 
 	public static void logGameRestart(BoardConfig.PlayMode playMode, int boardSize, int score)
 	{
 		Debug.Log ("logGameRestart: " + score);
 		// Unlike game over, the play mode goes in the label here and the action stays fixed.
-		GoogleAnalytics.Client.SendEventHit ("GamePlay" + ((boardSize == 1) ? " - 6x6" : string.Empty), "GameRestart", string.Empty + playMode, score);
+		GoogleAnalytics.Client.SendEventHit ("GamePlay" + ((boardSize == BoardConfig.BOARDSIZE_6X6) ? " - 6x6" : string.Empty), "GameRestart", string.Empty + playMode, score);
 	}
 
 	public static void logGameStats(string stats, BoardConfig.PlayMode playMode, int boardSize, int value)
 	{
 		Debug.Log ("logGameStats: " + stats + ", " + value);
-		GoogleAnalytics.Client.SendEventHit ("GamePlay" + ((boardSize == 1) ? " - 6x6" : string.Empty), "GameStats - " + playMode, stats, value);
+		GoogleAnalytics.Client.SendEventHit ("GamePlay" + ((boardSize == BoardConfig.BOARDSIZE_6X6) ? " - 6x6" : string.Empty), "GameStats - " + playMode, stats, value);
 	}
 
 

@@ -107,8 +107,8 @@ public class BoardControl : MonoBehaviour {
         mWordMatches = new HashSet<string>();
 
         mEngine = new FixedWordEngine();
-        // The third argument is 1 in a first-time game and 0 otherwise.
-        mEngine.init(mNumRows, mNumCols, mFirstTime ? 1 : 0, null);
+        // The third argument is FLAG_FIRST_TIME in a first-time game and 0 otherwise.
+        mEngine.init(mNumRows, mNumCols, mFirstTime ? WordEngine.FLAG_FIRST_TIME : 0, null);
 
         mMatcher = new WordMatcher(mNumRows, mNumCols);
         setGameState(GameState.READY);

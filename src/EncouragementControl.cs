@@ -60,10 +60,10 @@ public class EncouragementControl : MonoBehaviour {
                         break;
                     default:
                         if (maxClusterSize >= 4 && maxClusterSize > maxConnectedWords) {
-                            // The size is put in front of the second descriptionText entry, so
+                            // The size is put in front of the GREAT_STUFF descriptionText entry, so
                             // that entry should read as a suffix. For example, a size of 5 reads
                             // as "5" followed by the entry.
-                            showEncouragement(EncouragementType.GREAT_STUFF, maxClusterSize + descriptionText[1]);
+                            showEncouragement(EncouragementType.GREAT_STUFF, maxClusterSize + descriptionText[(int)EncouragementType.GREAT_STUFF]);
                             maxConnectedWords = maxClusterSize;
                         }
                         break;

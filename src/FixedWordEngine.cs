@@ -100,8 +100,8 @@ public class FixedWordEngine : WordEngine {
 			letterList.RemoveAt(letterList.Count - 1);
 		}
 
-		// Flag bit 1 puts the fixed first-time letters ahead of the shuffled pool.
-		if ((flags & 1) != 0) {
+		// FLAG_FIRST_TIME puts the fixed first-time letters ahead of the shuffled pool.
+		if ((flags & FLAG_FIRST_TIME) != 0) {
 			for (int i = 0; i < FIRSTTIME_LETTERS.Length; i++) {
 				mRemainLetters.Add(FIRSTTIME_LETTERS[i]);
 				mInitialLetters.Append(FIRSTTIME_LETTERS[i]);
@@ -141,7 +141,7 @@ public class FixedWordEngine : WordEngine {
 
 		// While the first-time letters are being served, balancing is skipped so they come out in
 		// order.
-		if ((mFlags & 1) == 1 
+		if ((mFlags & FLAG_FIRST_TIME) == FLAG_FIRST_TIME 
 			&& mRemoved < FIRSTTIME_LETTERS.Length) {
 			status = NORMALVOWEL;
 		} else {

@@ -104,7 +104,7 @@ public class PreFixedWordEngine : WordEngine {
             letterList.RemoveAt(letterList.Count - 1);
         }
 
-        if ((flags & 1) != 0)
+        if ((flags & FLAG_FIRST_TIME) != 0)
         {
             for (int i = 0; i < FIRSTTIME_LETTERS.Length; i++)
             {
