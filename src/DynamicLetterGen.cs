@@ -142,7 +142,7 @@ public class DynamicLetterGen : LetterGen {
     public string getNextLetter (List<TileControl> boardTiles, List<LetterInfo> previewLetters) {
         List<string> fullSet = getLetters (boardTiles, previewLetters);
         int vowelCheck;
-        string vowel = null;
+        string letter = null;
         int letterIndex = -1;
 
         // Rebuilding reuses the count from the last build and adds no initial letters.
@@ -166,19 +166,19 @@ public class DynamicLetterGen : LetterGen {
                 bool found = false;
                 // Find the first queued letter of the kind that is lacking.
                 for (letterIndex = 0;  letterIndex < remainLetters.Count; letterIndex++) {
-                    bool char_is_vowel = vowels.Contains (remainLetters[letterIndex].ToLower ());
+                    bool isVowel = vowels.Contains (remainLetters[letterIndex].ToLower ());
                 
-                    if (vowelCheck == HYPOVOWEL && char_is_vowel) {
+                    if (vowelCheck == HYPOVOWEL && isVowel) {
                         found = true;
                         break;
                     }
-                    else if (vowelCheck == HYPERVOWEL && !char_is_vowel) {
+                    else if (vowelCheck == HYPERVOWEL && !isVowel) {
                         found = true;
                         break;
                     }
                 }
                 if (found) {
-                    vowel = remainLetters[letterIndex].ToUpper ();
+                    letter = remainLetters[letterIndex].ToUpper ();
                     remainLetters.RemoveAt (letterIndex);
                 }
                 else {
@@ -187,22 +187,22 @@ public class DynamicLetterGen : LetterGen {
                     int index = 0;
                     if (vowelCheck < 0) {
                         index = rand.Next (VOWELS.Length);
-                        vowel = VOWELS[index];
+                        letter = VOWELS[index];
                     }
                     else {
                         index = rand.Next (CONSONANTS.Length);
-                        vowel = CONSONANTS[index];
+                        letter = CONSONANTS[index];
                     }
                 }
             }
             else {
-                vowel = remainLetters[0].ToUpper ();
+                letter = remainLetters[0].ToUpper ();
                 remainLetters.RemoveAt (0);
             }
         }
         // This counts every draw, including letters generated from the fallback lists.
         removedCount++;
-        return vowel;
+        return letter;
     }
 
     /// <summary>
@@ -265,21 +265,21 @@ public class DynamicLetterGen : LetterGen {
     }
 
     List<string> getLetters (string letters, bool shuffle) {
-        List<string> little = new List<string> (letters.Length);
+        List<string> letterList = new List<string> (letters.Length);
         for (int i = 0; i < letters.Length; i++) {
-            little.Add (letters.Substring (i, 1));
+            letterList.Add (letters.Substring (i, 1));
         }
         if (shuffle) {
             // This is a Fisher–Yates shuffle. Range(i, count) excludes count, so each slot swaps
             // with itself or a later one.
-            for (int count = little.Count, i = 0; i < count; i++) {
+            for (int count = letterList.Count, i = 0; i < count; i++) {
                 int select = UnityEngine.Random.Range (i, count);
-                string temp = little [select];
-                little [select] = little [i];
-                little [i] = temp;
+                string temp = letterList [select];
+                letterList [select] = letterList [i];
+                letterList [i] = temp;
             }
         }
-        return little; 
+        return letterList; 
     }
 
     void dumpRemaining () {

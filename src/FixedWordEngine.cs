@@ -229,9 +229,9 @@ public class FixedWordEngine : WordEngine {
 				vowels++;
 			}
 		}
-		float imbalance = vowels / (word.Length + current.Count);
-		return (imbalance < IMBALANCE_THRESH_LOWER) ? HYPOVOWEL
-				: ((imbalance > IMBALANCE_THRESH_UPPER) ? HYPERVOWEL
+		float vowelRatio = vowels / (word.Length + current.Count);
+		return (vowelRatio < IMBALANCE_THRESH_LOWER) ? HYPOVOWEL
+				: ((vowelRatio > IMBALANCE_THRESH_UPPER) ? HYPERVOWEL
 				: NORMALVOWEL);
 	}
 

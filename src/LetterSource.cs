@@ -102,16 +102,16 @@ public class LetterSource : MonoBehaviour {
 
   private void initWildcards() {
     if(policy.allowWildCard()) {
-      int wkCount = policy.getNumWildcards();
-      wildcardPos = new int[wkCount];
+      int wildcardCount = policy.getNumWildcards();
+      wildcardPos = new int[wildcardCount];
       int moves = policy.getAllowedMoves();
       // With 30 moves and 3 wildcards the window is 10, giving one random position in each window
       // starting at 0, 10 and 20.
-      int window = moves / wkCount;
+      int window = moves / wildcardCount;
       int start = 0;
       // generate values (0, window-1). We are guaranteed a 
       // WC at each window at a random place
-      for(int i=0; i<wkCount; i++) {
+      for(int i=0; i<wildcardCount; i++) {
         wildcardPos[i] = Random.Range(start, start + window);
         start += window;
       }

@@ -8,10 +8,10 @@ public class LetterUpdateOperation : BoardOperation {
     // Expects a LetterUpdateEvent. Any other event type becomes null here and throws on the next
     // line.
     LetterUpdateEvent evt = optEvent as LetterUpdateEvent;
-    TileControl tileUpdate = evt.getUpdateTile();
-    tileUpdate.updateLetter(evt.getNewLetter());
-    core.highlightWordMatches(tileUpdate);
-    tileUpdate = null;
+    TileControl updatedTile = evt.getUpdateTile();
+    updatedTile.updateLetter(evt.getNewLetter());
+    core.highlightWordMatches(updatedTile);
+    updatedTile = null;
 
     return null;
   }

@@ -17,10 +17,10 @@ public class MatchInfo {
     this.wordInfo = word;
     this.slots = new List<SlotControl>();
     this.letters = new List<LetterInfo>();
-    foreach(TileControl tc in tiles) {
-      letters.Add(tc.letterInfo);
-      slots.Add(tc.slot);
-      if(tc.letterInfo.wildCardSet) {
+    foreach(TileControl tile in tiles) {
+      letters.Add(tile.letterInfo);
+      slots.Add(tile.slot);
+      if(tile.letterInfo.wildCardSet) {
         this.hasWildCard = true;
       }
     }
@@ -31,8 +31,8 @@ public class MatchInfo {
   /// </summary>
   public int basePoints() {
     if(rawPoints == 0) {
-      foreach(LetterInfo i in letters) {
-        rawPoints += i.points;
+      foreach(LetterInfo letter in letters) {
+        rawPoints += letter.points;
       }
     }
     return rawPoints;

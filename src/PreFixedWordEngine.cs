@@ -133,7 +133,7 @@ public class PreFixedWordEngine : WordEngine {
         }
         // E.g. 36 consonants and 24 vowels give a ratio of 1.5.
         float ratio = (float)consonantList.Count / vowelList.Count;
-        float curWord = 1;
+        float curConsonant = 1;
         float curVowel = 1;
 
         Debug.Log("CV Ratio is " + ratio);
@@ -142,13 +142,13 @@ public class PreFixedWordEngine : WordEngine {
         // below the ratio. With 1.5 the output starts C V C V C C V.
         while (vowelList.Count > 0 && consonantList.Count > 0)
         {
-            float curRatio = curWord / curVowel;
+            float curRatio = curConsonant / curVowel;
             if (curRatio < ratio)
             {
                 mRemainLetters.Add(consonantList[0]);
                 mInitialLetters.Append(consonantList[0]);
                 consonantList.RemoveAt(0);
-                curWord++;
+                curConsonant++;
             }
             else
             {
@@ -236,9 +236,9 @@ public class PreFixedWordEngine : WordEngine {
                 vowels++;
             }
         }
-        float imbalance = vowels / (word.Length + current.Count);
-        return (imbalance < IMBALANCE_THRESH_LOWER) ? HYPOVOWEL
-                : ((imbalance > IMBALANCE_THRESH_UPPER) ? HYPERVOWEL
+        float vowelRatio = vowels / (word.Length + current.Count);
+        return (vowelRatio < IMBALANCE_THRESH_LOWER) ? HYPOVOWEL
+                : ((vowelRatio > IMBALANCE_THRESH_UPPER) ? HYPERVOWEL
                 : NORMALVOWEL);
     }
 

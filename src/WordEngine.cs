@@ -64,14 +64,14 @@ public abstract class WordEngine
 			mBaseScore += info.fullPoints();
 		}
 
-		foreach (HashSet<MatchInfo> info in matcher.getMatchedSets()) {
-			int tempScore = 0;
-			foreach (MatchInfo word in info) {
-				tempScore += word.fullPoints();
+		foreach (HashSet<MatchInfo> set in matcher.getMatchedSets()) {
+			int setTotal = 0;
+			foreach (MatchInfo word in set) {
+				setTotal += word.fullPoints();
 			}
 			// multiply the score with the number of words in the connected set
-			score += tempScore * info.Count;
-			SocialControl.addConnectedWordCount(info.Count);
+			score += setTotal * set.Count;
+			SocialControl.addConnectedWordCount(set.Count);
 		}
 		
 		score += matcher.getFullLengthCount() * FULL_LENGTH_BONUS;

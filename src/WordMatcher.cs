@@ -99,14 +99,14 @@ public class WordMatcher {
 
   private void buildWordGraph() {
     mWordGraph.Clear();
-    foreach(List<MatchInfo> m in mMatchMap.Values) {
+    foreach(List<MatchInfo> tileWords in mMatchMap.Values) {
       // Two words on one tile are linked both ways. A tile with one word still adds that word as a
       // node, so a lone word forms its own set. A tile with more than two words adds no edges.
-      if(m.Count == 2) {
-        addGraphEntry(m[0], m[1]);
-        addGraphEntry(m[1], m[0]);
-      } else if(m.Count == 1) {
-        addGraphEntry(m[0], null);
+      if(tileWords.Count == 2) {
+        addGraphEntry(tileWords[0], tileWords[1]);
+        addGraphEntry(tileWords[1], tileWords[0]);
+      } else if(tileWords.Count == 1) {
+        addGraphEntry(tileWords[0], null);
       }
     }
   }

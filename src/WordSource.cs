@@ -92,8 +92,8 @@ public class WordSource : MonoBehaviour {
       return 0;
 
     int points = 0;
-    char[] ll = letters.ToLower().ToCharArray();
-    foreach(char c in ll) {
+    char[] chars = letters.ToLower().ToCharArray();
+    foreach(char c in chars) {
       int index = c - 97;
       if(index >= 0 && index < Bigrams.POINTS.Length) {
         points += Bigrams.POINTS[index];

@@ -54,9 +54,9 @@ public class WordTracker {
     
     foreach(HashSet<MatchInfo> set in matcher.getMatchedSets()) {
       int setTotal = 0;
-      foreach(MatchInfo wordInfo in set) {
-        int fullPoints = wordInfo.fullPoints();
-        if(policy.hasSpecialWord() && matcher.isSpecialWord(wordInfo)) {
+      foreach(MatchInfo match in set) {
+        int fullPoints = match.fullPoints();
+        if(policy.hasSpecialWord() && matcher.isSpecialWord(match)) {
           // Holds the extra over plain points: 12 points at multiplier 3 gives a bonus of 24. Each
           // special word in the move adds its own.
           specialWordBonus += fullPoints * (policy.getSpecialWordMultiplier() - 1);
@@ -64,7 +64,7 @@ public class WordTracker {
           mults.Add(policy.getSpecialWordMultiplier());
         }
         setTotal += fullPoints;
-        fullyMultipliedScore += wordInfo.fullPoints();
+        fullyMultipliedScore += match.fullPoints();
       }
       // A set's total is multiplied by its word count, so crossing words worth 10 and 15 give 50.
       endTotal += setTotal * set.Count;

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class WordsFormedEvent : GameEvent
 {
-	private int maxClusters;
+	private int maxClusterSize;
 	private int wordCount;
 	private bool newWordsFormed;
 	
@@ -16,13 +16,13 @@ public class WordsFormedEvent : GameEvent
 
 	public WordsFormedEvent computeStats(WordMatcher matcher)
 	{
-		maxClusters = 0;
+		maxClusterSize = 0;
 		foreach (List<TileControl> cluster in matcher.getNewMatchedTiles()) {
 			// Each new cluster's size is taken from its first tile, so an empty cluster list would
 			// throw.
 			int clusterSize = matcher.getClusterSize(cluster[0]);
-			if (maxClusters < clusterSize) {
-				maxClusters = clusterSize;
+			if (maxClusterSize < clusterSize) {
+				maxClusterSize = clusterSize;
 			}
 		}
 		newWordsFormed = matcher.hasNewMatches();
@@ -44,12 +44,12 @@ public class WordsFormedEvent : GameEvent
 
 	public int getMaxClusterSize()
 	{
-		return maxClusters;
+		return maxClusterSize;
 	}
 
 	public override void clear()
 	{
-		maxClusters = 0;
+		maxClusterSize = 0;
 		newWordsFormed = false;
 		wordCount = 0;
 	}
