@@ -19,7 +19,7 @@ public class AdsManager : MonoBehaviour {
 	private InterstitialAd interstitial;
 	private System.Random random;
 	private float lastAdEngagementTime;
-	private int adShown  = 0;
+	private int adsShown  = 0;
 	private string trigger;
 
 	// Ad IDs
@@ -28,7 +28,7 @@ public class AdsManager : MonoBehaviour {
 	private const string ADID_CBOOST_INTERSTITIAL = "Main Chartboost Ad";
 
 	// Keys
-	private const string KEY_ADD_SHOWN = "wmadc";
+	private const string KEY_ADS_SHOWN = "wmadc";
 
 	// Constants
 	private const float AD_LOAD_TIME = 10;
@@ -90,13 +90,13 @@ public class AdsManager : MonoBehaviour {
 	{
 		if( enableChartBoost && chartboostTurn() )
 		{
-			print("Show chartboost interstitial" + adShown);
+			print("Show chartboost interstitial" + adsShown);
 			incrementAdsShown();
 			scheduleAdLoad();
 		}
 		else if(interstitial != null && interstitial.IsLoaded())
 		{
-			print("Show admob interstitial" + adShown);
+			print("Show admob interstitial" + adsShown);
 			interstitial.Show();
 		}
 		else
@@ -136,12 +136,12 @@ public class AdsManager : MonoBehaviour {
 		// Preload cboost alternately
 		if( enableChartBoost && chartboostTurn())
 		{
-			print("Load chartboost interstitial " + adShown);
+			print("Load chartboost interstitial " + adsShown);
 			preloadChartboost();
 		}
 		else if(interstitial == null || !interstitial.IsLoaded())
 		{
-			print("Load admob interstitial" + adShown);
+			print("Load admob interstitial" + adsShown);
 			requestInterstitial();
 		}
 	}
@@ -150,11 +150,11 @@ public class AdsManager : MonoBehaviour {
 	{
 		if( chartboostInterval > 0)
 		{
-			return (adShown % chartboostInterval == 0);
+			return (adsShown % chartboostInterval == 0);
 		}
 		else if( chartboostInterval < 0)
 		{
-			return (adShown % -chartboostInterval != 0);
+			return (adsShown % -chartboostInterval != 0);
 		}
 		else
 			return false;
@@ -239,19 +239,19 @@ public class AdsManager : MonoBehaviour {
 
 	private void loadAdsShown()
 	{
-		adShown = PlayerPrefs.GetInt(KEY_ADD_SHOWN,0);
+		adsShown = PlayerPrefs.GetInt(KEY_ADS_SHOWN,0);
 	}
 	private void incrementAdsShown()
 	{
-		adShown++;
-		PlayerPrefs.SetInt(KEY_ADD_SHOWN,adShown);
+		adsShown++;
+		PlayerPrefs.SetInt(KEY_ADS_SHOWN,adsShown);
 	}
 	
 	public bool isHighScoreThresholdCrossed()
 	{
 		int hiscore = DataManager.instance.localProvider.getHighScore();
-		int trigger = (DataManager.instance.config.playMode == BoardConfig.PlayMode.TIMED) ? minHiScoreTimed : minHiScoreMoves;
-		return (hiscore >= trigger); 
+		int threshold = (DataManager.instance.config.playMode == BoardConfig.PlayMode.TIMED) ? minHiScoreTimed : minHiScoreMoves;
+		return (hiscore >= threshold); 
 	}
 	
 	// ========================================================================

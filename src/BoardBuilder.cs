@@ -45,24 +45,24 @@ public class BoardBuilder : MonoBehaviour {
 
         print("Board size (" + config.rows + ", " + config.cols + ") :" + BoardConfig.getBoardSize(config.rows, config.cols));
 
-        Vector3 mainExtents = slotPrefab.GetComponent<Renderer>().bounds.extents;
-        float mainWidth = mainExtents.x * 2;
-        float mainHeight = mainExtents.y * 2;
+        Vector3 slotExtents = slotPrefab.GetComponent<Renderer>().bounds.extents;
+        float slotWidth = slotExtents.x * 2;
+        float slotHeight = slotExtents.y * 2;
         // gridWidth and gridHeight only feed the log line below; placement uses sizePerSlot.
-        float gridWidth = (mainWidth - overlap) * config.rows;
-        float gridHeight = (mainHeight - overlap) * config.cols;
+        float gridWidth = (slotWidth - overlap) * config.rows;
+        float gridHeight = (slotHeight - overlap) * config.cols;
         float sizePerSlot = desiredWidth / config.cols;
         // Slots step by their width minus the overlap, so neighbours overlap by that amount after
         // scaling. Example: desired width 10, 5 columns, prefab width 2.2, overlap 0.2 gives
         // sizePerSlot 2 and scale 1.
-        float scale = sizePerSlot / (mainWidth - overlap);
+        float scale = sizePerSlot / (slotWidth - overlap);
 
         print(gridWidth + "," + gridHeight);
 
         // Initial position
-        float initX = corners[0].x + mainExtents.x * scale;
+        float initX = corners[0].x + slotExtents.x * scale;
         // The first slot's centre sits half a scaled slot in from the top-left corner.
-        float initY = corners[1].y - mainExtents.y * scale;
+        float initY = corners[1].y - slotExtents.y * scale;
 
         print("Calculated width: " + (sizePerSlot * config.cols));
 

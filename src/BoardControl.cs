@@ -209,8 +209,8 @@ public class BoardControl : MonoBehaviour {
 
     private void checkForPreviewTileTap() {
         if (Input.GetButtonDown("Fire1")) {
-            var ray = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-            RaycastHit2D hit = Physics2D.Raycast(ray, Vector2.zero);
+            var touchPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            RaycastHit2D hit = Physics2D.Raycast(touchPoint, Vector2.zero);
             if (hit) {
                 if (hit.collider.tag.Equals(TAG_PREVIEW)) {
                     boardHelper.notifyPreviewTileTapped();
@@ -221,8 +221,8 @@ public class BoardControl : MonoBehaviour {
 
     private void handleIdleAction() {
         if (Input.GetButton("Fire1")) {
-            var ray = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-            RaycastHit2D hit = Physics2D.Raycast(ray, Vector2.zero);
+            var touchPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            RaycastHit2D hit = Physics2D.Raycast(touchPoint, Vector2.zero);
             if (hit) {
                 if (hit.collider.tag.Equals(TAG_SLOT)) {
                     // A tile is chosen only on the frame the button goes down; later held frames
@@ -259,8 +259,8 @@ public class BoardControl : MonoBehaviour {
 
     private void handlePickedAction() {
         if (Input.GetButton("Fire1")) {
-            var ray = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-            RaycastHit2D hit = Physics2D.Raycast(ray, Vector2.zero);
+            var touchPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            RaycastHit2D hit = Physics2D.Raycast(touchPoint, Vector2.zero);
             if (hit) {
                 if (hit.collider.tag.Equals(TAG_SLOT)) {
                     SlotControl slot = hit.collider.GetComponent<SlotControl>();
@@ -835,9 +835,9 @@ public class BoardControl : MonoBehaviour {
             return false;
         }
         for (int i = 0; i < 4; i++) {
-            int nr = row + offsetRows[i];
-            int nc = col + offsetCols[i];
-            if (nr >= 0 && nc >= 0 && nr < mNumRows && nc < mNumCols && mTileGrid[nr, nc] != null) {
+            int adjRow = row + offsetRows[i];
+            int adjCol = col + offsetCols[i];
+            if (adjRow >= 0 && adjCol >= 0 && adjRow < mNumRows && adjCol < mNumCols && mTileGrid[adjRow, adjCol] != null) {
                 result = false;
                 break;
             }

@@ -313,15 +313,15 @@ public class BoardCore : MonoBehaviour {
     }
 
     private bool canPlace(int row, int col) {
-        int[] newCol = new int[] { -1, 0, 1, 0 };
-        int[] newRow = new int[] { 0, -1, 0, 1 };
+        int[] offsetCols = new int[] { -1, 0, 1, 0 };
+        int[] offsetRows = new int[] { 0, -1, 0, 1 };
         bool emptyAdj = true;
         if (tileGrid[row, col] != null) {
             return false;
         }
         for (int i = 0; i < 4; ++i) {
-            int adjRow = row + newRow[i];
-            int adjCol = col + newCol[i];
+            int adjRow = row + offsetRows[i];
+            int adjCol = col + offsetCols[i];
 
             if (adjRow >= 0 && adjCol >= 0 && adjRow < config.rows && adjCol < config.cols &&
                 tileGrid[adjRow, adjCol] != null) {

@@ -106,8 +106,8 @@ public class BoardHighlighter : MonoBehaviour {
         if (animateGuide) {
             // Both curves take elapsed time scaled by guideSpeed; position runs from the start
             // slot toward the end by guideRange.
-            float tell = guideAnim.Evaluate((Time.time - startTime) * guideSpeed);
-            guide.transform.localPosition = Vector3.Lerp(Vector3.zero, guideDirection * guideRange, tell);
+            float progress = guideAnim.Evaluate((Time.time - startTime) * guideSpeed);
+            guide.transform.localPosition = Vector3.Lerp(Vector3.zero, guideDirection * guideRange, progress);
             Color c = guideRenderer.color;
             c.a = guideAlpha.Evaluate((Time.time - startTime) * guideSpeed);
             guideRenderer.color = c;

@@ -96,7 +96,7 @@ public class BoardPolicy : MonoBehaviour {
     }
     // With no override, the move limit comes from the current ramp-up entry, or the board-size
     // fallback once ramp-up is complete.
-    return computeMovesHighScore();
+    return computeAllowedMoves();
   }
 
   public int getAllowedTime() {
@@ -334,7 +334,7 @@ public class BoardPolicy : MonoBehaviour {
 	}
   }
 
-  int computeMovesHighScore() {
+  int computeAllowedMoves() {
     // Fallback used once ramp-up is complete: twice the slot count, for example a 4x4 board gives
     // 32 moves.
     int movesTotal = config.rows * config.cols * 2;

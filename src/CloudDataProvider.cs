@@ -34,46 +34,46 @@ public class CloudDataProvider : MonoBehaviour{
 	}
 	
 	public void uploadFeedback(int option, int rating, BoardCore core){
-		ParseObject scores = new ParseObject("UserFeedback");
-		scores["did"] = Native.getDeviceIdentifier();
-		scores["option"] = option;
-		scores["rating"] = rating;
-		scores["score"] = core.getTracker().totalScore;
-		scores["version"] = DataManager.instance.appVersion;
-		scores["model"] = SystemInfo.deviceModel;
-		scores["os"] = SystemInfo.operatingSystem;
+		ParseObject record = new ParseObject("UserFeedback");
+		record["did"] = Native.getDeviceIdentifier();
+		record["option"] = option;
+		record["rating"] = rating;
+		record["score"] = core.getTracker().totalScore;
+		record["version"] = DataManager.instance.appVersion;
+		record["model"] = SystemInfo.deviceModel;
+		record["os"] = SystemInfo.operatingSystem;
 
-		scores.SaveAsync();
+		record.SaveAsync();
 	}
 
 
 
 	public void uploadAppStart (){
-		ParseObject scores = new ParseObject("AppStart");
-		scores["did"] = Native.getDeviceIdentifier();
-		scores["launchNumber"] = LocalDataProvider.getLaunchCount();
-		scores["version"] = DataManager.instance.appVersion;
-		scores["os"] = SystemInfo.operatingSystem;
-		scores.SaveAsync();
+		ParseObject record = new ParseObject("AppStart");
+		record["did"] = Native.getDeviceIdentifier();
+		record["launchNumber"] = LocalDataProvider.getLaunchCount();
+		record["version"] = DataManager.instance.appVersion;
+		record["os"] = SystemInfo.operatingSystem;
+		record.SaveAsync();
 	}
 	
 	public void uploadAdClick(string id){
-		ParseObject scores = new ParseObject("AdClick");
-		scores["did"] = Native.getDeviceIdentifier();
-		scores["launchNumber"] = LocalDataProvider.getLaunchCount();
-		scores["adid"] = id;
-		scores["duration"] = Time.time;
-		scores.SaveAsync();
+		ParseObject record = new ParseObject("AdClick");
+		record["did"] = Native.getDeviceIdentifier();
+		record["launchNumber"] = LocalDataProvider.getLaunchCount();
+		record["adid"] = id;
+		record["duration"] = Time.time;
+		record.SaveAsync();
 	}
 
 	public void uploadAdClick(string id, int score){
-		ParseObject scores = new ParseObject("AdClick");
-		scores["did"] = Native.getDeviceIdentifier();
-		scores["launchNumber"] = LocalDataProvider.getLaunchCount();
-		scores["adid"] = id;
-		scores["duration"] = Time.time;
-		scores["score"] = score;
-		scores.SaveAsync();
+		ParseObject record = new ParseObject("AdClick");
+		record["did"] = Native.getDeviceIdentifier();
+		record["launchNumber"] = LocalDataProvider.getLaunchCount();
+		record["adid"] = id;
+		record["duration"] = Time.time;
+		record["score"] = score;
+		record.SaveAsync();
 	}
 
 	public string getGreeting(){
@@ -150,11 +150,11 @@ public class CloudDataProvider : MonoBehaviour{
 				// little-endian order. On a little-endian machine 0xFF112233 gives r=0x11, g=0x22,
 				// b=0x33, a=0xFF.
 				long l = (long)bgColorsData[i];
-				int iclr = (int)l;
-				byte[] num = BitConverter.GetBytes(iclr);
-				Color32 c = new Color32(num[2],num[1],num[0],num[3]);
+				int argb = (int)l;
+				byte[] bytes = BitConverter.GetBytes(argb);
+				Color32 c = new Color32(bytes[2],bytes[1],bytes[0],bytes[3]);
 				colors[i] = c;
-				print ("BG Color "+i+": "+colors[i]+"["+iclr+"]");
+				print ("BG Color "+i+": "+colors[i]+"["+argb+"]");
 			}
 		}
 		// Returns null when the key is missing, which replaces any colours loaded earlier.
@@ -163,16 +163,16 @@ public class CloudDataProvider : MonoBehaviour{
 
 	private int loadChartboostInterval(ParseConfig config){
 		// On a missing key the previous interval, initially 2, is kept.
-		int freq = chartboostInterval;
-		string id = "ChartboostIntervalAndroid";
-		bool success = config.TryGetValue<int>(id, out freq);
+		int interval = chartboostInterval;
+		string key = "ChartboostIntervalAndroid";
+		bool success = config.TryGetValue<int>(key, out interval);
 		if (!success) {
 			print ("Failed to get CB interval");
-			freq = chartboostInterval;
+			interval = chartboostInterval;
 		}else{
-			print ("CB Interval: "+freq);
+			print ("CB Interval: "+interval);
 		}
-		return freq;
+		return interval;
 	}
 	
 }
