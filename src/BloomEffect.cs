@@ -31,13 +31,13 @@ public class BloomEffect : MonoBehaviour {
 			animateTimerCounter+= Time.deltaTime;
 			// Both curves share one clock that restarts on each reset, so they must have the same
 			// time base.
-			float scalar = alphaCurve.Evaluate(Time.time - changeTime);
+			float alpha = alphaCurve.Evaluate(Time.time - changeTime);
 			float size = sizeCurve.Evaluate(Time.time - changeTime);
 			gameObject.transform.localScale = new Vector3(size,size,1);
-			imageAnimate.color =  new Color(imageColor.r,imageColor.g,imageColor.b,scalar);
+			imageAnimate.color =  new Color(imageColor.r,imageColor.g,imageColor.b,alpha);
 			// Once alpha drops below 0.05 the pulse is treated as finished and restarted from
 			// scale zero.
-			if(scalar < 0.05)
+			if(alpha < 0.05)
 			{
 				reset();
 			}

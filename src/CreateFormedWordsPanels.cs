@@ -123,17 +123,17 @@ public class CreateFormedWordsPanels : MonoBehaviour {
 
 	void layoutItems() {
 		for (int i = 0; i < formedWordObjects.Count; i++) {
-			RectTransform eachForwmedWord = formedWordObjects[i].GetComponent<RectTransform>();
-			Vector2 newPanelMin = eachForwmedWord.anchorMin;
-			Vector2 newPanelMax = eachForwmedWord.anchorMax;
+			RectTransform panelRect = formedWordObjects[i].GetComponent<RectTransform>();
+			Vector2 newPanelMin = panelRect.anchorMin;
+			Vector2 newPanelMax = panelRect.anchorMax;
 			// Panel i is shifted by i times ObjectGap in anchor units. For example, with a gap of
 			// 1 the third panel sits two widths to the right.
 			newPanelMin.x = newPanelMin.x + i * ObjectGap;
 			newPanelMax.x = newPanelMax.x + i * ObjectGap;
-			eachForwmedWord.anchorMin = newPanelMin;
-			eachForwmedWord.anchorMax = newPanelMax;
-			eachForwmedWord.offsetMax = Vector2.zero;
-			eachForwmedWord.offsetMin = Vector2.zero;
+			panelRect.anchorMin = newPanelMin;
+			panelRect.anchorMax = newPanelMax;
+			panelRect.offsetMax = Vector2.zero;
+			panelRect.offsetMin = Vector2.zero;
 		}
         if ((formedWordObjects.Count) <= 1)
         {

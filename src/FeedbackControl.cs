@@ -49,10 +49,10 @@ public class FeedbackControl : MonoBehaviour {
         gameObject.SetActive(true);
     }
 
-    public void onToggle(bool toggle) {
+    public void onToggle(bool isOn) {
         // Only a toggle switching on is acted on. The first option found on is taken, and the
         // 0.5-second pause lets the choice be seen before the thank-you appears.
-        if (toggle) {
+        if (isOn) {
             int selectedOption = -1;
             for (int i = 0; i < options.Length; i++) {
                 if (options[i].isOn) {

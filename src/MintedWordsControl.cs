@@ -19,7 +19,7 @@ public class MintedWordsControl : MonoBehaviour {
 	void Start () {
 		localProvider = DataManager.instance.localProvider;
 		wordProvider = WordManager.instance.getWordProvider();
-		getMintedWords();
+		listMintedWords();
 	}
 
 
@@ -27,14 +27,14 @@ public class MintedWordsControl : MonoBehaviour {
 	/// Lists the most recent noOfItems saved words, newest first; the j &gt;= 0 bound covers lists
 	/// shorter than noOfItems.
 	/// </summary>
-	void getMintedWords()
+	void listMintedWords()
 	{
 		if (localProvider.myWordsList.Count > 0) 
 		{
 			noMintedWords.SetActive (false);
 			// Example: 12 words with noOfItems 5 gives indexes 11 down to 7.
-			int minimumValue = localProvider.myWordsList.Count - noOfItems;
-			for (int j = localProvider.myWordsList.Count - 1; (j >= minimumValue && j>=0); j--) 
+			int oldestIndex = localProvider.myWordsList.Count - noOfItems;
+			for (int j = localProvider.myWordsList.Count - 1; (j >= oldestIndex && j>=0); j--) 
 			{
 				refreshItem (localProvider.myWordsList[j]);
 			}

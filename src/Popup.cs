@@ -23,8 +23,8 @@ public class Popup : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// Scale follows the curve from the time of the last show call.
-		float delta = showCurve.Evaluate(Time.time - changeTime);
-		bodyTransform.localScale = new Vector3 (delta,delta,1);
+		float scale = showCurve.Evaluate(Time.time - changeTime);
+		bodyTransform.localScale = new Vector3 (scale,scale,1);
 	}
 
 	public void show(string message, string positiveText, string negativeText, System.Action<bool> callback) {

@@ -23,8 +23,8 @@ public class SpawnAnimator : MonoBehaviour
 		{
 			// The curve runs from the end of the delay, so its value at time 0 is the first
 			// visible scale.
-			float delta = spawnCurve.Evaluate(Time.timeSinceLevelLoad - spawnDelay);
-			transform.localScale = new Vector3(delta,delta,1);
+			float scale = spawnCurve.Evaluate(Time.timeSinceLevelLoad - spawnDelay);
+			transform.localScale = new Vector3(scale,scale,1);
 		}
 	}
 }

@@ -27,26 +27,26 @@ public class SpriteThemer : MonoBehaviour {
 
     private Color getColor()
     {
-        Color c = spriteRenderer.color;
+        Color baseColor = spriteRenderer.color;
 
         switch (category)
         {
             case SpriteCategory.BACKGROUND:
                 // -1 is passed to both theme getters as is.
-                c = theme.getBackgroundColor(-1);
+                baseColor = theme.getBackgroundColor(-1);
                 break;
             case SpriteCategory.FOREGROUND:
-                c = theme.getPopupColor(-1);
+                baseColor = theme.getPopupColor(-1);
                 break;
         }
 
         // Scales RGB by lightness (0–2), capped at 1, and leaves alpha untouched. For example, r
         // 0.6 with lightness 1.5 gives 0.9; r 0.8 gives 1.
-        Color n = c;
-        n.r = Math.Min(1, c.r*lightness);
-        n.g = Math.Min(1, c.g*lightness);
-        n.b = Math.Min(1, c.b*lightness);
+        Color newColor = baseColor;
+        newColor.r = Math.Min(1, baseColor.r*lightness);
+        newColor.g = Math.Min(1, baseColor.g*lightness);
+        newColor.b = Math.Min(1, baseColor.b*lightness);
 
-        return n;
+        return newColor;
     }
 }

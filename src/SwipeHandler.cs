@@ -19,7 +19,7 @@ public class SwipeHandler : MonoBehaviour {
 
 	private Vector2 touchStart;
 	private Vector2 touchEnd;
-	private float tsTouchStart;
+	private float touchStartTime;
 
     [Serializable]
     public class SwipeEvent : UnityEvent<Direction> {}
@@ -78,7 +78,7 @@ public class SwipeHandler : MonoBehaviour {
         {
             if (Input.touches[0].phase == TouchPhase.Began)
             {
-                tsTouchStart = Time.time;
+                touchStartTime = Time.time;
                 touchStart = Input.touches[0].position;
                 touchEnd = Input.touches[0].position;
             }
@@ -92,7 +92,7 @@ public class SwipeHandler : MonoBehaviour {
                 touchEnd = Input.touches[0].position;
                 var distance = Vector2.Distance(touchStart, touchEnd);
 
-                var duration = (Time.time - tsTouchStart);
+                var duration = (Time.time - touchStartTime);
 
                 // A swipe needs distance above swipeLimit pixels, duration within
                 // maxSwipeDuration, and more horizontal than vertical travel. For example, 200 px

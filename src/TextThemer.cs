@@ -66,8 +66,8 @@ public class TextThemer : MonoBehaviour {
 		// The colour only eases toward the theme while a theme switch is running, moving about
 		// deltaTime × 5 of the remaining gap each frame.
 		if (theme.updateInProgress) {
-			Color c2 = getColor ();
-			text.color = Color.Lerp(text.color, c2, Time.deltaTime * 5);
+			Color themeColor = getColor ();
+			text.color = Color.Lerp(text.color, themeColor, Time.deltaTime * 5);
 		}
 	}
 }

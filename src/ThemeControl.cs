@@ -11,11 +11,11 @@ public class ThemeControl : MonoBehaviour {
 		theme = DataManager.instance.theme;
 		toggles = new Toggle[theme.defaultBackgroundColors.Length];
 		for (int i = 0; i < toggles.Length; i++) {
-			GameObject tObj = Instantiate (togglePrefab.gameObject);
-			tObj.transform.SetParent (transform);
-			tObj.transform.localScale = Vector3.one;
-			tObj.SetActive (true);
-			Toggle toggle = tObj.GetComponent<Toggle> ();
+			GameObject toggleObject = Instantiate (togglePrefab.gameObject);
+			toggleObject.transform.SetParent (transform);
+			toggleObject.transform.localScale = Vector3.one;
+			toggleObject.SetActive (true);
+			Toggle toggle = toggleObject.GetComponent<Toggle> ();
 			toggle.targetGraphic.color = theme.defaultBackgroundColors [i];
 			toggles [i] = toggle;
 

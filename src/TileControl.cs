@@ -162,8 +162,8 @@ public class TileControl : MonoBehaviour {
 		}
 	}
 	
-	public void attach(GameObject g){
-		transform.parent = g.transform;
+	public void attach(GameObject parent){
+		transform.parent = parent.transform;
 		transform.localPosition = new Vector3(0,0,transform.localPosition.z);
 	}
 	

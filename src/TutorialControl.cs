@@ -276,15 +276,15 @@ public class TutorialControl : MonoBehaviour {
 	/// apart between lines.
 	/// </summary>
 	private void showGoTiles(string[] goLines) {
-		int START_ROW = 1;
-		int START_COL = 0;
+		int startRow = 1;
+		int startCol = 0;
 		for (int j = 0; j < goLines.Length; j++) {
 			for (int i = 0; i < goLines[j].Length; i++) {
-				TileControl tile = boardControl.placeTile(goLines[j].Substring(i, 1), START_ROW + j, START_COL + i, goTilePrefab);
+				TileControl tile = boardControl.placeTile(goLines[j].Substring(i, 1), startRow + j, startCol + i, goTilePrefab);
 				tile.setLocked();
 				tile.appear(0.1f * i + 0.6f * j);
 			}
-			START_COL++;
+			startCol++;
 		}
 	}
 
@@ -327,9 +327,9 @@ public class TutorialControl : MonoBehaviour {
 	/// Returns the value read before clearing it, so only the first call ever returns true.
 	/// </summary>
 	public static bool updateFirstTimePlay() {
-		bool flag = isFirstTimePlay();
-		print("First Time is " + flag);
+		bool firstTime = isFirstTimePlay();
+		print("First Time is " + firstTime);
 		PlayerPrefs.SetInt(KEY_FIRSTTIME_PLAY, 0);
-		return flag;
+		return firstTime;
 	}
 }
