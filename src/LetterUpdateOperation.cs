@@ -11,7 +11,6 @@ public class LetterUpdateOperation : BoardOperation {
     TileControl updatedTile = evt.getUpdateTile();
     updatedTile.updateLetter(evt.getNewLetter());
     core.highlightWordMatches(updatedTile);
-    updatedTile = null;
 
     return null;
   }
